@@ -1,0 +1,59 @@
+using DG.Tweening;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WaterToKettle1 : MonoBehaviour
+{
+    public GameObject m_Target;
+    public GameObject m_Target1;
+
+    ChangeScene changeScene;
+    private void Awake()
+    {
+        changeScene = GameObject.Find("ChangeScene").GetComponent<ChangeScene>();
+    }
+    void OnEnable()
+    {
+        m_Target = GameObject.Find("Kettle");
+        m_Target1 = GameObject.Find("Kettle1");
+
+    }
+    void Start()
+    {
+        UIEventListener.Get(gameObject).onClick += MoveToKettle;
+    }
+    bool isEnter = false;
+
+    public void MoveToKettle(GameObject GO)
+    {
+        if (DataManager.recordStealTimes > 0)
+        {
+            StartCoroutine(ee());
+            NorroBexCallback.Instance.eventRidPost("100504", 1);
+        }
+        else
+        {
+            ChangeScene.Instance.ShitWindow();
+        }
+    }
+    public IEnumerator ee()
+    {
+        DataManager.recordStealTimes -= 1;
+        transform.gameObject.transform.DOMove(m_Target1.transform.position, 0.6f);
+        yield return new WaitForSeconds(0.6f);
+        if (DataManager.Steal_two > 0)
+        {
+            DataManager.TotalWater += float.Parse(transform.gameObject.transform.Find("Text").GetComponent<Text>().text) * 2;
+            DataManager.Steal_two -= 1;
+        }
+        else
+        {
+            DataManager.TotalWater += float.Parse(transform.gameObject.transform.Find("Text").GetComponent<Text>().text);
+        }
+
+        transform.gameObject.active = false;
+        RecordJson.Instance.SaveToLocal();
+        StopAllCoroutines();
+    }
+}
