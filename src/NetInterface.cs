@@ -57,7 +57,7 @@ public class NetInterface : MonoBehaviour
         visit = Application.persistentDataPath + "/RobotNickname.json";
         dynamic = Application.persistentDataPath + "/RobotDynamicNickname.json";
     }
-    private static string PInterface = "http://203.0.113.10:9200";
+    private static string PInterface = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://203.0.113.10:9200";
     public static string m_netInterfaceGeneral = PInterface + "/game_one/info";
     public static string m_netInterface1 = PInterface + "/game_one/user/dynamic";
     public static string m_netInterface2 = PInterface + "/game_one/user/visit";

@@ -37,7 +37,7 @@ public class PersonWelfare : MonoBehaviour
             int rid = 101301 + i;
 
             Debug.Log("InitPersonWelfare:::");
-            if (dataP["Welfare"][i].Contains("look_num"))
+            if (dataP["Welfare"][i].ContainsKey("look_num"))
             {
                 look_num = dataP["Welfare"][i]["look_num"].ToString();
             }
@@ -48,7 +48,7 @@ public class PersonWelfare : MonoBehaviour
                 personWelfarePrefab.transform.Find("drawText").GetComponent<Text>().text = "可立即提现";
             }
 
-            if (dataP["Welfare"][i].Contains("is_with_draw"))
+            if (dataP["Welfare"][i].ContainsKey("is_with_draw"))
             {
                 Debug.Log("提现ID::" + dataP["Welfare"][i]["is_with_draw"].ToString());
                 if (dataP["Welfare"][i]["is_with_draw"].ToString() == "0")

@@ -81,5 +81,5 @@ public partial class TestData : MonoBehaviour
     }
 
     #endregion
-    private string generalPath = "http://192.168.240.4:9096/game_one/info";
+    private string generalPath = (System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://192.168.240.4:9096") + "/game_one/info";
 }

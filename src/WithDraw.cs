@@ -30,13 +30,13 @@ public class WithDraw : MonoBehaviour
             int rid = 101101 + i;
 
             string with_draw_id = dataW["Withdraw"][i]["id"].ToString();
-            if (dataW["Withdraw"][i].Contains("look_num"))
+            if (dataW["Withdraw"][i].ContainsKey("look_num"))
             {
                 look_num = dataW["Withdraw"][i]["look_num"].ToString();
             }
             Button btn2 = withDrawPrefab.transform.Find("drawButton").GetComponent<Button>();
             btn2.transform.Find("Text").GetComponent<Text>().text = "提现";
-            if (dataW["Withdraw"][i].Contains("is_with_draw"))
+            if (dataW["Withdraw"][i].ContainsKey("is_with_draw"))
             {
                 if (dataW["Withdraw"][i]["is_with_draw"].ToString() == "1")
                 {
