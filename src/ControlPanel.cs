@@ -151,6 +151,7 @@ public class ControlPanel : MonoBehaviour
         personWelfare = GameObject.Find("Welfare").GetComponent<PersonWelfare>();
         withDrawHis = GameObject.Find("WithDrawHis").GetComponent<WithDrawHis>();
         propsMove = GameObject.Find("Props").GetComponent<PropsMove>();
+        javaClass = new AndroidJavaClass("com.cylarix.ytBUIS.YTBusiSdk");
         listRedMove = new List<Vector3>();
         listGoldMove = new List<Vector3>();
         for (int i = 0; i < m_RedMove.Length; i++)
@@ -262,6 +263,8 @@ public class ControlPanel : MonoBehaviour
         UIEventListener.Get(m_speekImage).onClick += closeBg;
         //提现失败知道了
         UIEventListener.Get(m_speekImage1).onClick += closeBg;
+        //播放广告
+        UIEventListener.Get(m_PlayGG).onClick += PlaY_GG;
         //关闭提现
         UIEventListener.Get(m_drawSuccessMoney.transform.Find("downBut").gameObject, 20)
             .onIntClick += changePanel;
@@ -901,6 +904,7 @@ public class ControlPanel : MonoBehaviour
     {
         m_ProtoImage.gameObject.SetActive(true);
         m_OpenProto_bool = true;
+        DataManager.OpenProps = true;
         m_SafetyMask.SetActive(false);
         m_BgPanel.SetActive(false);
         Debug.Log("视频防护罩回调");
@@ -914,6 +918,7 @@ public class ControlPanel : MonoBehaviour
     {
         m_ProtoImage.gameObject.SetActive(false);
         m_OpenProto_bool = false;
+        DataManager.OpenProps = false;
     }
 
     /// <summary>

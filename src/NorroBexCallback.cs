@@ -643,8 +643,10 @@ public class NorroBexCallback : MonoBehaviour
     public static string getUnityInfoData()
     {
         //返回字段：玩家分享的分享码，屏幕分辨率
-
-        return null;
+        JObject info = new JObject();
+        info.Add("share_code", DataManager.user_info_id);
+        info.Add("resolution", Screen.width + "x" + Screen.height);
+        return info.ToString(Formatting.None);
     }
     /// <summary>
     /// 当前时间戳 毫秒
@@ -653,7 +655,7 @@ public class NorroBexCallback : MonoBehaviour
     public static long getCurrentTime()
     {
         //返回字段：毫秒级时间戳
-        return long.Parse("");
+        return DateTimeOffset.Now.ToUnixTimeMilliseconds();
     }
 
     /// <summary>
@@ -663,7 +665,10 @@ public class NorroBexCallback : MonoBehaviour
     public static string getRedNumber()
     {
         //返回字段：红包数额，玩家累计金币总额
-        return null;
+        JObject red = new JObject();
+        red.Add("red_package_amount", (DataManager.TotalRedBag / 10000.0).ToString("#0.00"));
+        red.Add("gold_amount", DataManager.TotalGlod);
+        return red.ToString(Formatting.None);
     }
 
     /// <summary>

@@ -315,6 +315,7 @@ public class RecordJson : MonoBehaviour
             //初始化是否种植了种子和成长值不为空的赋值
 
             seedstore.isHavaTree = DataManager._isHavaTree;
+            seedstore.treeId = DataManager.treeId;
             growthTree.getTree = DataManager.getTree;
             controlPanel.m_OpenProto_bool = DataManager.OpenProps;
             growthTree.isPlay = DataManager.isPlay;

@@ -396,6 +396,9 @@ public class SeedStore : MonoBehaviour
         panel.m_seedStore.active = false;
         panel.m_BgPanel.active = false;
         treeId = int.Parse(_splitStr[1]);
+        DataManager.isPlant[treeId] = -1;
+        LockButActon(treeId, 2);
+        DataManager._isHavaTree = isHavaTree;
         SendId(treeId);
     }
 

@@ -42,6 +42,10 @@ public class getWindow : MonoBehaviour
         {
             m_xieyi.SetActive(true);
         }
+        else if (i == 4)
+        {
+            m_yisi.SetActive(true);
+        }
     }
     public void setSlider()
     {

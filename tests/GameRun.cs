@@ -52,6 +52,7 @@ public class GameRun
             WorkingDirectory = Root,
         };
         info.Environment["GAME_SERVER"] = Server;
+        info.Environment["PORT"] = FreePort().ToString();
         using Process process = Process.Start(info);
         string errors = "";
         process.ErrorDataReceived += (s, e) => errors += e.Data + "\n";
