@@ -168,7 +168,7 @@ public class EnemyDynamic : MonoBehaviour
             if (DataManager.robotDynamicIns.Count >= 20)
 			{
 				DataManager.robotDynamicIns.Insert(0, robotdynamicIns);
-				DataManager.robotDynamicIns.RemoveAt(19);
+				DataManager.robotDynamicIns.RemoveAt(20);
                 Debug.Log("随机果实222");
             }
 			else
