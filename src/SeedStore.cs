@@ -496,6 +496,8 @@ public class SeedStore : MonoBehaviour
     public void TreePic(int i, int j)
     {
         Tree.GetComponent<RawImage>().enabled = true;
+        DataManager.treeId = i;
+        DataManager.treeIdPic = j;
         if (i == 0)
         {
             Tree.texture = _DicTree["" + j];
