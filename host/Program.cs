@@ -212,7 +212,7 @@ public static class Program
         //Awake 顺序：NetInterface 最先；NorroBexCallback 在 GetData 之前；getWindow 在 Record 之前；GetData 在 WareHouse 之前
         Add<NetInterface>("NetInterface");
         NorroBexCallback callback = Add<NorroBexCallback>("NorroBexCallback");
-        Add<getWindow>("getWindow");
+        getWindow window = Add<getWindow>("getWindow");
         ControlPanel panel = Add<ControlPanel>("Panel");
         Add<SeedStore>("SeedStore");
         ChangeScene changeScene = Add<ChangeScene>("ChangeScene");
@@ -269,6 +269,10 @@ public static class Program
 
         dynamic.m_dynamicSon = Children(dynamic, "m_dynamicSon", 20, false);
         dynamic.m_dynamicSon_Image = Comps<RawImage>(dynamic, "m_dynamicSon_Image", 20);
+
+        //协议、隐私两页文字先隐藏，点文字按钮才显示
+        window.m_xieyi = Child(window, "m_xieyi", false);
+        window.m_yisi = Child(window, "m_yisi", false);
 
         PersonYinDao yinDao = GameObject.Find("PersonYinDao").GetComponent<PersonYinDao>();
         yinDao.m_YinDao = Children(yinDao, "m_YinDao", 9);
