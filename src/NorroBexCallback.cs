@@ -144,7 +144,8 @@ public class NorroBexCallback : MonoBehaviour
         else if (json["type"].ToString() == "money_list")     //历史提现记录
         {
             // Mode 2 is the history payload; flushWithDrawUI uses modes 1, 3, 4 and 5 for the
-            // other lists.
+            // other lists. The payload is the whole history, so the list is cleared first.
+            clearContent(5);
             controlPanel.sdkUpdateData(json["jsonData"], 2);
         }
         else if (json["type"].ToString() == "wxshare_success")
