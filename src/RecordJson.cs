@@ -185,7 +185,6 @@ public class RecordJson : MonoBehaviour
                 DataManager.saveDate = DateTime.Now.ToShortDateString();
                 DataManager.Steal_two = 0;
                 Debug.Log("json 双倍偷取后");
-                NorroBexCallback.Instance.setTimeRewardStatus("立即预约");//设置预约
                 Debug.Log("立即预约后");
                 string userInfoStr = NorroBexCallback.Instance.getUserInfo();//获取用户信息
                 Debug.Log("获取用户信息");
