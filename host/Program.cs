@@ -296,6 +296,9 @@ public static class Program
             Child(changeScene.m_Tree, i.ToString());
         }
 
+        //果实收集一行的预制体：领取按钮默认隐藏，满了才显示
+        Resources.Load<GameObject>("Prefab/collectWR/collectImageSlider").transform.Find("collectWRBtn").gameObject.SetActive(false);
+
         //NorroBexCallback 清空的列表 = 填充该列表的脚本的 m_Content
         inviteFriend.m_Content = Child(inviteFriend, "m_Content");
         withDraw.m_Content = Child(withDraw, "m_Content");

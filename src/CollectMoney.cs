@@ -100,6 +100,11 @@ public class CollectMoney: MonoBehaviour
 
 				//领取奖励按钮
 				m_collectImage.transform.Find("collectWRBtn").gameObject.SetActive(true);
+			} else {
+				string str = value.ToString ("#0.00") + "%";
+				m_collectImage.transform.Find ("levelSlider/fruitRatio").GetComponent<Text> ().text = str;
+				m_collectImage.transform.Find ("levelSlider").GetComponent<Slider>().value  = value/100;
+			}
 				int rid = 100606 + i;
 				m_collectImage.transform.Find("collectWRBtn").GetComponent<Button>().onClick.AddListener (delegate() {
 					DataManager.rewardTotalMoney += dMoney;
@@ -117,11 +122,6 @@ public class CollectMoney: MonoBehaviour
 					RecordJson.Instance.SaveToLocal ();
 					NorroBexCallback.Instance.eventRidPost (rid.ToString(),1);
 				});
-			} else {
-				string str = value.ToString ("#0.00") + "%";
-				m_collectImage.transform.Find ("levelSlider/fruitRatio").GetComponent<Text> ().text = str;
-				m_collectImage.transform.Find ("levelSlider").GetComponent<Slider>().value  = value/100;
-			}
 		}
 	}
 	public void UpdateFruitReward(int index){
@@ -145,7 +145,7 @@ public class CollectMoney: MonoBehaviour
 
 			if (value >= 100) {
 				m_Content.transform.Find ("collect_" + i.ToString () + "/levelSlider").gameObject.SetActive(false);
-				m_Content.transform.Find ("collect_" + i.ToString () + "/collectWRBtn").gameObject.SetActive(false);
+				m_Content.transform.Find ("collect_" + i.ToString () + "/collectWRBtn").gameObject.SetActive(true);
 			} else {
 				string str = value.ToString ("#0.00") + "%";
 				m_Content.transform.Find ("collect_" + i.ToString () + "/levelSlider/fruitRatio").GetComponent<Text> ().text = str;
