@@ -297,7 +297,7 @@ public class NorroBexCallback : MonoBehaviour
             // the draw coroutine starts and runs on this object.
             DataManager.rewardTotalMoney += DataManager.timeRewardMoney[index];
             RecordJson.Instance.SaveToLocal();
-            CollectMoney.Instance.SetDrawMoneyAmount(DataManager.rewardTotalMoney.ToString(), DataManager.adNumPerDay.ToString());
+            CollectMoney.Instance.SetDrawMoneyAmount((DataManager.rewardTotalMoney / 100).ToString(), DataManager.adNumPerDay.ToString());
             if (DataManager.rewardTotalMoney > 2000)
             {
                 StartCoroutine(CollectMoney.Instance.ISetDraw());
@@ -323,13 +323,13 @@ public class NorroBexCallback : MonoBehaviour
             if (DataManager.adNumPerDay == 0)
             {
                 Debug.Log(DataManager.adNumPerDay + "==0");
-                CollectMoney.Instance.SetDrawMoneyAmount(DataManager.rewardTotalMoney.ToString(), "0");
+                CollectMoney.Instance.SetDrawMoneyAmount((DataManager.rewardTotalMoney / 100).ToString(), "0");
                 CollectMoney.Instance.m_collectWindow.transform.Find("LookGd/LookMoveBut").GetComponent<Button>().enabled = false;
             }
             else
             {
                 Debug.Log(DataManager.adNumPerDay + "!=0");
-                CollectMoney.Instance.SetDrawMoneyAmount(DataManager.rewardTotalMoney.ToString(), DataManager.adNumPerDay.ToString());
+                CollectMoney.Instance.SetDrawMoneyAmount((DataManager.rewardTotalMoney / 100).ToString(), DataManager.adNumPerDay.ToString());
             }
             #endregion
             CollectMoney.Instance.WatchAdUpdate();
