@@ -224,7 +224,7 @@ public static class Program
         WithDrawHis withDrawHis = Add<WithDrawHis>("WithDrawHis");
         EnemyDynamic dynamic = Add<EnemyDynamic>("Dynamic");
         Add<ReceiveNetData>("GetData");
-        Add<RecordJson>("Record");
+        RecordJson record = Add<RecordJson>("Record");
         WareHouse wareHouse = Add<WareHouse>("WareHouse");
         Add<PropsMove>("Props");
         fruitMove fruits = Add<fruitMove>("fruitMove");
@@ -276,6 +276,7 @@ public static class Program
 
         PersonYinDao yinDao = GameObject.Find("PersonYinDao").GetComponent<PersonYinDao>();
         yinDao.m_YinDao = Children(yinDao, "m_YinDao", 9);
+        record.m_YinDaoPage = yinDao.gameObject;
 
         ControlAudio audio = GameObject.Find("ControlAudio").GetComponent<ControlAudio>();
         audio.audioClip = Enumerable.Range(0, 7).Select(i => new AudioClip { name = "clip" + i }).ToArray();

@@ -118,7 +118,7 @@ public class JobsAJobs
     {
         GameRun game = new GameRun();
         game.Run("wait 1", "click Panel/m_Bth_SeedStore", "click SeedStore/m_Content/苹果/seed",
-            "click Panel/m_Bth_waterAmount", "wait 2.5", "click Panel/m_Bth_waterAmount", "wait 2.5", "click Panel/m_SafetyMask/getBut", "wait 0.5");
+            "click Panel/m_Bth_waterAmount", "wait 2.5", "click Panel/m_SafetyMask/getBut", "wait 0.5");
         JsonData before = game.Saved;
         Assert.Equal("True", before["OpenProps"].ToString());
         before["_GuoShiNum"][2] = 3;
@@ -128,9 +128,10 @@ public class JobsAJobs
 
         game.Run("wait 1", "show treeGrowth/m_growthSlider", "show SeedStore/Tree", "show Panel/m_TotalWater", "show Panel/m_TotalGlod",
             "show Panel/m_SafetyMask", "show ChangeScene/m_stealNum", "show Panel/m_timeReward", "click Panel/m_Bth_cangKu", "show WareHouse/m_GuoShi/2/sellNum");
-        Assert.Contains("slider=0.5", game.Line("m_growthSlider"));
-        Assert.Contains("texture=2", game.Line("Tree"));
-        Assert.Contains("text=\"2800\"", game.Line("m_TotalWater"));
+        //首次运行的浇水是新手引导的浇水：一次成熟，扣 500 水
+        Assert.Contains("slider=1", game.Line("m_growthSlider"));
+        Assert.Contains("texture=4", game.Line("Tree"));
+        Assert.Contains("text=\"2500\"", game.Line("m_TotalWater"));
         Assert.Contains("text=\"2900\"", game.Line("m_TotalGlod"));
         Assert.Contains("m_SafetyMask [off]", game.Output);
         Assert.Contains("text=\"剩余偷取次数:2\"", game.Line("m_stealNum"));
