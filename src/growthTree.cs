@@ -37,10 +37,9 @@ public class growthTree : MonoBehaviour
     {
         shitGrowthNum = System.Math.Min((float)DataManager.treeSlider + float.Parse(progressBar), 100);
         CalculateGrowthNum(shitGrowthNum);
-        DataManager.treeId = seedstore.treeId;
         DataManager.treeSlider = shitGrowthNum;
-        DataManager.treeIdPic = TreeStage(shitGrowthNum);
-        seedstore.TreePic(seedstore.treeId, DataManager.treeIdPic);
+        //TreePic 同时记下 DataManager.treeId 和 treeIdPic
+        seedstore.TreePic(seedstore.treeId, TreeStage(shitGrowthNum));
         if (shitGrowthNum >= 100)
         {
             getTree = true;
