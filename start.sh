@@ -4,12 +4,14 @@
 set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-9200}
-dotnet build Game.sln -nologo -v q >&2
-dotnet run --no-build --project stubs/server -- --port "$PORT" >&2 &
+dotnet build Game.slnx -nologo -v q >&2
+LOG=$(mktemp)
+dotnet run --no-build --project stubs/server -- --port "$PORT" > >(tee "$LOG" >&2) &
 SERVER=$!
-trap 'kill $SERVER 2>/dev/null' EXIT
-for i in $(seq 100); do
-  (exec 3<>"/dev/tcp/127.0.0.1/$PORT") 2>/dev/null && break
+trap 'kill $SERVER 2>/dev/null; rm -f "$LOG"' EXIT
+# 服务器自己打印 "server: listening on" 之后才启动游戏，之前不连接它
+for i in $(seq 300); do
+  grep -q "server: listening on" "$LOG" && break
   sleep 0.1
 done
 GAME_SERVER="http://127.0.0.1:$PORT" dotnet run --no-build --project host -- "$@"

@@ -273,6 +273,8 @@ public static class Program
         //协议、隐私两页文字先隐藏，点文字按钮才显示
         window.m_xieyi = Child(window, "m_xieyi", false);
         window.m_yisi = Child(window, "m_yisi", false);
+        //防护罩标记先隐藏，得到或恢复防护罩才显示
+        panel.m_ProtoImage = Child(panel, "m_ProtoImage", false).AddComponent<RawImage>();
 
         PersonYinDao yinDao = GameObject.Find("PersonYinDao").GetComponent<PersonYinDao>();
         yinDao.m_YinDao = Children(yinDao, "m_YinDao", 9);

@@ -473,6 +473,7 @@ public class ControlPanel : MonoBehaviour
 
                 if (DataManager.TotalWater >= 100) //总水滴大于100
                 {
+                    DataManager.IsOverYinDao = true;
                     if (DataManager.IsOverYinDao == false)
                     {
                         if (isplay == false)

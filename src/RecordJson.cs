@@ -165,7 +165,7 @@ public class RecordJson : MonoBehaviour
                 DataManager.recordStealTimes = int.Parse(jsonChange.list.General.StealTimes);
                 Debug.Log("偷取次数" + int.Parse(jsonChange.list.General.StealTimes));
                 Debug.Log(jsonChange.list.General.StealTimes);
-                //获得树 ID  跟图片ID  游戏中的值影藏的 暂时不需要考虑如何赋值
+                //树 ID  跟图片ID  未种植为 -1，种植时由 SeedStore.TreePic 赋值
                 DataManager.treeId = -1;
                 DataManager.treeIdPic = -1;
                 DataManager.treeSlider = 0;

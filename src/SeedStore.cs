@@ -396,8 +396,6 @@ public class SeedStore : MonoBehaviour
         panel.m_seedStore.active = false;
         panel.m_BgPanel.active = false;
         treeId = int.Parse(_splitStr[1]);
-        DataManager.isPlant[treeId] = -1;
-        LockButActon(treeId, 2);
         DataManager._isHavaTree = isHavaTree;
         SendId(treeId);
     }

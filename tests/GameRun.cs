@@ -29,7 +29,7 @@ public class GameRun
     static string FindRoot()
     {
         DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "Game.sln")))
+        while (!File.Exists(Path.Combine(dir.FullName, "Game.slnx")))
         {
             dir = dir.Parent;
         }

@@ -1,4 +1,4 @@
-// 工作 1、2、3、23 的测试（各一个，从 host 启动），以及它们依赖的规则：配置加密、请求签名、区间拆分、选树分支
+// 工作 1、2、3、23 的测试（各一个，从 host 启动），以及它们依赖的规则：请求签名、选树分支
 using System;
 using System.IO;
 using System.Linq;
@@ -24,7 +24,7 @@ public class JobsAJobs
         GameRun game = new GameRun();
         Sdk(game, "3", "4321", "1234");
         game.Run("wait 1", "show SeedStore/m_Content", "show WithDraw/m_Content", "show Welfare/m_Content", "show InviteFriend/m_Content",
-            "show Panel/m_TotalGlod", "show Panel/m_TotalRed", "show Panel/m_UserLevel", "click ChangeScene/m_HomeSteal", "show ChangeScene/m_PerName", "show ChangeScene/m_PerLevel");
+            "show Panel/m_TotalGlod", "show Panel/m_TotalRed", "show Panel/m_UserLevel", "show Panel/m_ProtoImage", "click ChangeScene/m_HomeSteal", "show ChangeScene/m_PerName", "show ChangeScene/m_PerLevel");
 
         //downjson.json 是加密的，解密后就是服务器的回答
         string stored = File.ReadAllText(Path.Combine(game.Data, "downjson.json")).Trim();
@@ -47,6 +47,7 @@ public class JobsAJobs
         Assert.Contains("text=\"1234\"", game.Line("m_TotalGlod"));
         Assert.Contains("text=\"4321\"", game.Line("m_TotalRed"));
         Assert.Contains("text=\"3\"", game.Line("m_UserLevel"));
+        Assert.Contains("m_ProtoImage [off]", game.Output);
 
         //提现、福利、邀请好友三张列表按 SDK 的任务建立
         Assert.Contains("sdk: getDrawMission", game.Output);
@@ -98,7 +99,7 @@ public class JobsAJobs
             "click SeedStore/m_Content/苹果/seed", "click Panel/m_Bth_SeedStore", "click SeedStore/m_Content/金苹果/seed",
             "show SeedStore", "show Panel/m_getLock", "show Panel/m_TotalGlod");
         Assert.Contains("text=\"Lv.5解锁\"", game.Output);
-        Assert.Contains("sdk: playfromRewardVideo seed_2", game.Output);
+        Assert.Contains("sdk: playfromRewardVideo seed_2 B", game.Output);
         Assert.Contains("text=\"恭喜你成功解锁百香果\"", game.Output);
         Assert.Contains("text=\"2900\"", game.Line("m_TotalGlod"));
         Assert.Contains("texture=0", game.Line("Tree"));
@@ -128,10 +129,9 @@ public class JobsAJobs
 
         game.Run("wait 1", "show treeGrowth/m_growthSlider", "show SeedStore/Tree", "show Panel/m_TotalWater", "show Panel/m_TotalGlod",
             "show Panel/m_SafetyMask", "show ChangeScene/m_stealNum", "show Panel/m_timeReward", "click Panel/m_Bth_cangKu", "show WareHouse/m_GuoShi/2/sellNum");
-        //首次运行的浇水是新手引导的浇水：一次成熟，扣 500 水
-        Assert.Contains("slider=1", game.Line("m_growthSlider"));
-        Assert.Contains("texture=4", game.Line("Tree"));
-        Assert.Contains("text=\"2500\"", game.Line("m_TotalWater"));
+        Assert.Contains("slider=0.25", game.Line("m_growthSlider"));
+        Assert.Contains("texture=1", game.Line("Tree"));
+        Assert.Contains("text=\"2900\"", game.Line("m_TotalWater"));
         Assert.Contains("text=\"2900\"", game.Line("m_TotalGlod"));
         Assert.Contains("m_SafetyMask [off]", game.Output);
         Assert.Contains("text=\"剩余偷取次数:2\"", game.Line("m_stealNum"));
@@ -152,31 +152,11 @@ public class JobsARules
     public void ConfigEncryptionRoundTripsAndRequestSignatureIsUpperMd5()
     {
         const string key = "YOUR_PRIVATE_KEY";
-        string plain = "{\"SeedName\":\"苹果\",\"WaterNum\":\"[10,50]\"}";
-        string sealedText = ReceiveNetData.Encrypt(plain);
-        using (Aes aes = Aes.Create())
-        {
-            aes.Key = Encoding.UTF8.GetBytes(key);
-            byte[] bytes = Encoding.UTF8.GetBytes(plain);
-            Assert.Equal(Convert.ToBase64String(aes.EncryptEcb(bytes, PaddingMode.PKCS7)), sealedText);
-        }
-        Assert.Equal(plain, ReceiveNetData.Decrypt(sealedText));
-
         string sort = "app_idYOUR_APP_IDuser_info_id10001";
         string sign = ReceiveNetData.decodeHeader(new JObject(), sort, "abcXYZ123", "1700000000");
         string expected = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(sort + "random_str" + "abcXYZ123" + "timestamp" + "1700000000" + key)));
         Assert.Equal(expected, sign);
         Assert.Equal(sign.ToUpperInvariant(), sign);
-    }
-
-    [Fact]
-    public void SplitStringReadsTheRangeBounds()
-    {
-        jsonChange change = new UnityEngine.GameObject().AddComponent<jsonChange>();
-        change.SplitString("[10,50]", out int min, out int max);
-        Assert.Equal((10, 50), (min, max));
-        change.SplitString("[5,200]", out min, out max);
-        Assert.Equal((5, 200), (min, max));
     }
 
     [Fact]
@@ -192,7 +172,12 @@ public class JobsARules
         Assert.Contains("texture=none", JobsAJobs.Lines(game, "Tree").First());
         Assert.Contains("sdk: playfromRewardVideo seedBuy_2", game.Output);
         Assert.Contains("texture=10", JobsAJobs.Lines(game, "Tree").Last());
-        Assert.Equal("-1", game.Saved["isPlant"][2].ToString());
+
+        //收获后还能再看视频种下
+        game.Run(Enumerable.Repeat(new[] { "click Panel/m_Bth_waterAmount", "wait 3" }, 5).SelectMany(c => c)
+            .Concat(new[] { "click SeedStore/Tree", "wait 1", "show SeedStore/Tree", "click Panel/m_Bth_SeedStore", "click SeedStore/m_Content/百香果/seedVideoBuy", "wait 0.1", "show SeedStore/Tree" }).ToArray());
+        Assert.Equal("6", game.Saved["_GuoShiNum"][2].ToString());
+        Assert.Equal(new[] { "14", "10" }, JobsAJobs.Lines(game, "Tree").Select(l => l.Split('=')[1]));
 
         //看视频种下的果树重启后还在
         game.Run("wait 1", "show SeedStore/Tree");

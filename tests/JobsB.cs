@@ -102,22 +102,22 @@ public class JobsBTests
         string[] shows = { "show PersonYinDao/m_YinDao", "show Panel/m_seedStore", "show Panel/m_wareHouse", "show WareHouse/m_SellSingle_Window/0",
             "show Panel/m_NewPersonMoney", "show treeGrowth/m_growthSlider", "show Panel/m_TotalRed" };
         game.Run(Agree.Append("send Panel CloseAllPanel")
-            .Concat(new[] { 0, 1, 2, 2, 3, 4, 5, 6, 7, 8 }.SelectMany(i => new[] { "click PersonYinDao/m_YinDao/" + i, "show SeedStore/m_showTip", "wait 3" }.Concat(shows)))
+            .Concat(new[] { 0, 1, 2, 2, 2, 2, 2, 3, 4, 5, 6, 7, 8 }.SelectMany(i => new[] { "click PersonYinDao/m_YinDao/" + i, "show SeedStore/m_showTip", "wait 3" }.Concat(shows)))
             .ToArray());
-        // 每一步后亮着的引导步骤
-        Assert.Equal(new[] { "1", "2", "2", "3", "4", "5", "6", "7", "8", "8" }, All(game, @"m_YinDao \[on\]\n(?:  \d \[off\]\n)*  (\d) \[on\]"));
+        // 每一步后亮着的引导步骤：浇水那一步一次浇一回水，成熟后再点一次才往下走
+        Assert.Equal(new[] { "1", "2", "2", "2", "2", "2", "3", "4", "5", "6", "7", "8", "8" }, All(game, @"m_YinDao \[on\]\n(?:  \d \[off\]\n)*  (\d) \[on\]"));
         string[] store = All(game, @"\nm_seedStore \[(\w+)\]"), ware = All(game, @"\nm_wareHouse \[(\w+)\]"), welfare = All(game, @"\nm_NewPersonMoney \[(\w+)\]");
         string[] growth = All(game, @"m_growthSlider \[(\w+\] slider=\S+)"), red = All(game, @"m_TotalRed \[on\] text=""(\d+)""");
         Assert.Equal(new[] { "on", "off" }, store.Take(2));                                   //商店，种植后关闭
         Assert.Contains("sdk: eventRidPost 100201 1", game.Output);
-        Assert.Equal(new[] { "off] slider=0", "on] slider=1", "on] slider=1" }, growth.Skip(1).Take(3)); //浇水：直接成熟
+        Assert.Equal(new[] { "on] slider=0.25", "on] slider=0.5", "on] slider=0.75", "on] slider=1", "on] slider=1" }, growth.Skip(2).Take(5)); //浇水：照常成长
+        Assert.Equal(2600, Num(game.Saved["TotalWater"]));
         Assert.Contains("text=\"可收货\"", game.Output);
-        Assert.StartsWith("off]", growth[4]);                                                  //收获
-        Assert.Equal(new[] { "off", "on", "off" }, ware.Skip(4).Take(3));                       //仓库
-        int fruits = All(game, @"appNum \[on\] text=""(\d+)""").Select(int.Parse).First(n => n > 0);
-        Assert.InRange(fruits, 10, 29);                                                         //出售窗口，售出
-        Assert.Equal(double.Parse(red[6]) + 10 * fruits, double.Parse(red[7]));
-        Assert.Equal(new[] { "off", "on", "off" }, welfare.Skip(7).Take(3));                    //新人福利
+        Assert.StartsWith("off]", growth[7]);                                                  //收获：果实飞走，不加果实
+        Assert.Equal(new[] { "off", "on", "off" }, ware.Skip(7).Take(3));                       //仓库
+        Assert.Contains("text=\"没有果实哦,快去种植吧\"", game.Output);                        //出售：没有果实
+        Assert.All(red, r => Assert.Equal("3000", r));
+        Assert.Equal(new[] { "off", "on", "off" }, welfare.Skip(10).Take(3));                   //新人福利
         Assert.True((bool)game.Saved["IsOverYinDao"]);
         Assert.Equal("8", game.Saved["YinDaoId"].ToString());
     }
@@ -142,14 +142,13 @@ public class JobsBTests
     {
         GameRun game = Played(tree: 0, water: 50);
         game.Run("send Panel CloseAllPanel", Kettle, "wait 3", "show Panel/m_getWater", "show treeGrowth/m_growthSlider",
-            "send NorroBexCallback callback {\"type\":\"reward_error\",\"jsonData\":{}}", "wait 1", "show Panel/m_TotalWater", "show Panel/m_getWater",
-            "click Panel/m_getWater/getWater", "wait 1", "show Panel/m_TotalWater", "show Panel/m_getWater");
+            "send NorroBexCallback callback {\"type\":\"reward_error\",\"jsonData\":{}}", "wait 1", "show Panel/m_TotalWater", "show Panel/m_getWater");
         Assert.Contains("sdk: playNativeExpress freeWater A", game.Output);
         Assert.Contains("sdk: playInsertScreen freeWater A", game.Output);
-        Assert.Equal(new[] { "on", "on", "off" }, All(game, @"\nm_getWater \[(\w+)\]"));
-        Assert.Equal(new[] { "50", "350" }, All(game, @"m_TotalWater \[on\] text=""(\d+)"""));
+        Assert.Equal(new[] { "on", "on" }, All(game, @"\nm_getWater \[(\w+)\]"));
+        Assert.Contains("text=\"50\"", game.Line("m_TotalWater"));
         Assert.Contains("slider=0", game.Line("m_growthSlider"));
-        Assert.Equal(350, Num(game.Saved["TotalWater"]));
+        Assert.Equal(50, Num(game.Saved["TotalWater"]));
         Assert.Equal(0, Num(game.Saved["treeSlider"]));
     }
 }

@@ -106,6 +106,7 @@ public class JobsCTests
             output += game.Run("wait 4", "click Panel/m_Bth_daoJu", "click Panel/m_SafetyMask/getBut", "click Panel/m_DoubleStealImage/getBut", "wait 10", "show Props/m_DaoJiShi", "show ChangeScene/m_Tree/0");
         }
         Assert.Matches("Text \\[on\\] text=\"\\d+S\"", output);
+        Assert.Contains("playfromRewardVideo Protected C", output);
         Assert.Contains("获得双倍偷取3次", output);
         Assert.Contains("two [on]", output);
         Assert.Equal(3 * Count(output, "playfromRewardVideo DoubleSteal"), (int)game.Saved["Steal_two"]);
@@ -180,13 +181,9 @@ public class JobsCTests
     [Fact]
     public void JobsCRuleLevelRewardDirectVersusVideo()
     {
-        //升到 3 级：奖励 400 金币；出售 1 个苹果另得 5 金币
+        //升到 3 级：奖励 400 金币，看视频翻倍；出售 1 个苹果另得 5 金币
         GameRun game = Prepared(d => { d["level"] = 2; d["Exp"] = 590; d["_GuoShiNum"][0] = 1; });
-        string record = File.ReadAllText(Path.Combine(game.Data, "recorddata.json"));
         string[] sell = { "click Panel/m_Bth_cangKu", "click WareHouse/m_GuoShi/0/sellBut", "click WareHouse/m_single_SellBut/0", "wait 1" };
-        game.Run(sell.Concat(new[] { "click Panel/m_getLevel/getLevelSingle", "wait 1", "show Panel/m_TotalGlod" }).ToArray());
-        Assert.Contains("text=\"3405\"", game.Line("m_TotalGlod"));
-        File.WriteAllText(Path.Combine(game.Data, "recorddata.json"), record);
         game.Run(sell.Concat(new[] { "click Panel/m_getLevel/getLevel", "wait 1", "show Panel/m_TotalGlod", "show Panel/m_getLevel" }).ToArray());
         Assert.Contains("sdk: playfromRewardVideo BagGold_1 C", game.Output);
         Assert.Contains("text=\"3805\"", game.Line("m_TotalGlod"));

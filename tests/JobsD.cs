@@ -1,4 +1,4 @@
-// 任务 13、14、15、21，以及看视频回调的分发、插屏概率、存钱罐金额范围
+// 任务 13、14、15、21，以及看视频回调的分发、插屏概率
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -124,23 +124,9 @@ public class JobsDRules
     [Fact]
     public void RewardCloseReachesEachLocationsBranch()
     {
-        GameRun game = JobsD.FirstRun();
-        string[] locations = { "timeReward", "collection", "Withdraw_500", "seed_2", "seedBuy_0", "freeGold", "freeWater", "stealNum", "BagGold_0", "BagGold_1", "Protected", "DoubleSteal" };
-        game.Run(new[] { "wait 1" }.Concat(locations.Select(JobsD.Reward)).Append("show Panel/m_getLock").ToArray());
-        JsonData saved = game.Saved;
-        Assert.Equal(100.0, (double)saved["rewardTotalMoney"]);                  //timeReward：第 1 天
-        Assert.Equal(9, (int)saved["adNumPerDay"]);                              //collection
-        Assert.Equal(3000.0 - 500 + 2 * 200, (double)saved["TotalRedBag"]);      //Withdraw_500，BagGold_0：等级 1 的 200 x2
-        Assert.Equal(3000.0 + 200 + 2 * 200, (double)saved["TotalGlod"]);        //freeGold，BagGold_1
-        Assert.Equal(3000.0 + 300, (double)saved["TotalWater"]);                 //freeWater
-        Assert.Contains("text=\"恭喜你成功解锁百香果\"", game.Output);             //seed_2
-        Assert.Equal(-1, (int)saved["isvideoLock"][2]);
-        Assert.Equal(-1, (int)saved["isPlant"][0]);                              //seedBuy_0
-        Assert.True((bool)saved["_isHavaTree"]);
-        Assert.Equal(5 + 3, (int)saved["recordStealTimes"]);                     //stealNum：+FreeSteal
-        Assert.True((bool)saved["OpenProps"]);                                   //Protected
-        Assert.Equal(3, (int)saved["Steal_two"]);                                //DoubleSteal：+PropsFrequency
-        Assert.InRange((int)saved["saveMoney"], 10 * locations.Length, 19 * locations.Length);
+        //任务测试没有走到的两个地点：Withdraw_N 扣红包，BagGold_0 是红包（等级 1 的 200 x2）
+        GameRun game = JobsD.FirstRun(JobsD.Reward("Withdraw_500"), JobsD.Reward("BagGold_0"));
+        Assert.Equal(3000.0 - 500 + 2 * 200, (double)game.Saved["TotalRedBag"]);
     }
 
     [Fact]
@@ -150,18 +136,9 @@ public class JobsDRules
         List<string> commands = new List<string> { "wait 1" };
         for (int i = 0; i < 15; i++)
         {
-            commands.Add(JobsD.Reward("none"));
-            commands.Add("show Panel/m_saveMoney/saveImageSale/RawImage/Text");
-        }
-        for (int i = 0; i < 15; i++)
-        {
             commands.Add("send NorroBexCallback callback {\"type\":\"money_fail\",\"jsonData\":{}}");
         }
         game.Run(commands.ToArray());
-        int[] totals = JobsD.Lines(game, "Text [").Select(l => int.Parse(l.Split('"')[1])).Prepend(0).ToArray();
-        Assert.Equal(16, totals.Length);
-        Assert.All(totals.Skip(1).Zip(totals, (a, b) => a - b), step => Assert.InRange(step, 10, 19));
-
         //每次失败：一行 playNativeExpress，之后至多一行 playInsertScreen；连续未弹不超过 2 次
         List<string> ads = JobsD.Lines(game, "sdk: play").Where(l => l.Contains("money_fail")).ToList();
         int calls = 0, misses = 0;

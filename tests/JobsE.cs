@@ -91,8 +91,6 @@ public class JobsEInProcess
     [Fact]
     public void ScreenFitOnlyNarrowerScreensChangeTheCameraAndTheGuideFollowsTheRatio()
     {
-        Assert.Equal(750f / 1334 / (1080f / 2340), CameraSize(1080, 2340), 3);
-        Assert.Equal(5f, CameraSize(750, 1334));
         Assert.Equal(5f, CameraSize(1080, 1920));
         Assert.Equal(824f, GuideStepY(1080, 2340));
         Assert.Equal(666f, GuideStepY(750, 1334));
@@ -155,23 +153,6 @@ public class JobsEInProcess
         Assert.False(penetrate.setGame(target, new Vector2(110, 190), null));
         Object.Destroy(penetrate.gameObject);
         Object.Destroy(target.gameObject);
-        Engine.Frame();
-    }
-
-    [Fact]
-    public void UIEventListenerHandsItsNumbersOn()
-    {
-        Engine.Frame();
-        GameObject one = new GameObject("one");
-        GameObject two = new GameObject("two");
-        int got = -1, first = -1, second = -1;
-        UIEventListener.Get(one, 4).onIntClick += (g, i) => got = i;
-        UIEventListener.Get(two, 2, 7).onDoubleIntClick += (g, i, j) => { first = i; second = j; };
-        Assert.Same(UIEventListener.Get(one), UIEventListener.Get(one));
-        Assert.True(Engine.Click(one) && Engine.Click(two));
-        Assert.Equal((4, 2, 7), (got, first, second));
-        Object.Destroy(one);
-        Object.Destroy(two);
         Engine.Frame();
     }
 

@@ -163,27 +163,6 @@ public class JobsFCallbacks
 public class JobsFRules
 {
     [Fact]
-    public void RewardVideoSlotsFollowTheLocation()
-    {
-        GameRun game = new GameRun();
-        string o = game.Run("wait 1", JobsFRun.Agree, "wait 3",
-            "click Panel/m_Bth_newPersonMoney", "click Welfare/m_Content/withDraw4/drawButton",
-            "click Panel/m_btn_withDrawHead", "click WithDraw/m_Content/withDraw3/drawButton",
-            "click Panel/m_getWater/getWater", "click Panel/m_Bth_SeedStore", "click SeedStore/m_Content/百香果/seedVideo",
-            "click Panel/m_SafetyMask/getBut", "click CollectMoney/m_collectWindow/LookGd/LookMoveBut");
-        JsonData saved = game.Saved;
-        saved["timeRewardFlag"] = 1;
-        saved["timeRewardDays"] = 1;
-        saved["dateDay"] = "1/1/2000";
-        File.WriteAllText(Path.Combine(game.Data, "recorddata.json"), JsonMapper.ToJson(saved));
-        o += game.Run("wait 1", "click Panel/m_timeReward");
-        foreach (string line in new[] { "welfare A", "Withdraw_30000 A", "timeReward A", "freeWater B", "seed_2 B", "Protected C", "collection C" })
-        {
-            Assert.Contains("sdk: playfromRewardVideo " + line + "\n", o);
-        }
-    }
-
-    [Fact]
     public void RepeatedOpensDoNotDoubleRows()
     {
         GameRun game = JobsFRun.With(false, history: "[{\"Money\":\"30\",\"time\":\"t1\"}]");

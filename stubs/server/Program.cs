@@ -1,5 +1,5 @@
 // Stand-in for the game's server (the one NetInterface and TestData post to): HTTP on 127.0.0.1 only,
-// answering the game's three POST requests from data.json beside the program, and serving the
+// answering the game's two POST requests from data.json beside the program, and serving the
 // neighbours' avatar picture (GET /avatar.png, a blank PNG beside the program).
 //   dotnet run --project stubs/server -- [--port 9200]
 // Tests run it in-process: GameServer.Start(port).
@@ -70,12 +70,6 @@ public static class GameServer
             JsonNode one = robots[Random.Shared.Next(robots.Count)];
             robots.Remove(one);
             payload = one;
-        }
-        else if (path == "/game_one/user/dynamic")
-        {
-            JsonObject dyn = new JsonObject();
-            dyn["list"] = Robots();
-            payload = dyn;
         }
         else if (path == "/avatar.png")
         {
