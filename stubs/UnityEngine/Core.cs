@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static Object Instantiate(Object original) => Clone(original, null);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
@@ -58,7 +56,6 @@ namespace UnityEngine
             switch (original)
             {
                 case GameObject go: return Engine.CloneTree(go, parent, out _);
-                case Component c: Engine.CloneTree(c.gameObject, parent, out var map); return map[c];
                 case Texture2D tex: return tex.Copy();
                 default: throw new NotSupportedException("Instantiate of " + original.GetType().Name);
             }
@@ -191,8 +188,6 @@ namespace UnityEngine
 
         public Vector3 up => new Vector3(0, 1, 0);
 
-        public Transform parent { get => parentT; set => SetParent(value); }
-
         public int childCount => children.Count;
 
         public Transform GetChild(int index)
@@ -208,8 +203,6 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;
-            for (var t = p; t != null; t = t.parentT)
-                if (ReferenceEquals(t, this)) throw new InvalidOperationException("A transform cannot be its own ancestor");
             var world = position;
             if (parentT != null) parentT.children.Remove(this);
             else Engine.roots.Remove(gameObject);
@@ -265,13 +258,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => Engine.CancelInvokes(this, null);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
     }
 
     public class YieldInstruction { }
@@ -290,7 +277,6 @@ namespace UnityEngine
         internal bool done;
         internal int resumeFrame;
         internal double resumeTime;
-        internal Coroutine wait;
 
         internal Coroutine() { }
     }
@@ -298,11 +284,11 @@ namespace UnityEngine
     /// <summary>
     /// Not a Unity API: the stand-in's own player loop, which the host drives. The host builds the
     /// scene (new GameObject, AddComponent, fields), calls Load once, then Frame / Run and Click.
-    /// Time is simulated: every frame advances Time.time by Time.deltaTime (0.02 s).
+    /// Time is simulated: every frame is Time.deltaTime (0.02 s) of game time.
     /// </summary>
     public static class Engine
     {
-        internal sealed class Life { internal MethodInfo Awake, OnEnable, OnDisable, Start, Update, FixedUpdate, OnDestroy; }
+        internal sealed class Life { internal MethodInfo Awake, OnEnable, Start, Update, FixedUpdate; }
 
         sealed class InvokeEntry { internal MonoBehaviour owner; internal string method; internal double next, rate; internal bool dead; }
 
@@ -384,8 +370,7 @@ namespace UnityEngine
         {
             if (go == null || !go.activeInHierarchy) return false;
             bool ran = false;
-            var p = go.transform.position;
-            var data = new PointerEventData(null) { position = new Vector2(p.x, p.y), pointerPress = go };
+            var data = new PointerEventData(null);
             foreach (var c in go.components.ToArray())
                 if (c is IPointerClickHandler h && !c.destroyed && (!(c is Behaviour b) || b.enabled))
                 {
@@ -393,7 +378,7 @@ namespace UnityEngine
                     try { h.OnPointerClick(data); } catch (Exception e) { Debug.LogException(e); }
                 }
             foreach (var c in go.components.ToArray())
-                if (c is Button button && !c.destroyed && button.enabled && button.interactable)
+                if (c is Button button && !c.destroyed && button.enabled)
                 {
                     ran = true;
                     try { button.onClick.Invoke(); } catch (Exception e) { Debug.LogException(e); }
@@ -427,9 +412,8 @@ namespace UnityEngine
                     var t = b.GetType();
                     lives[t] = b.life = new Life
                     {
-                        Awake = Method(t, "Awake"), OnEnable = Method(t, "OnEnable"), OnDisable = Method(t, "OnDisable"),
+                        Awake = Method(t, "Awake"), OnEnable = Method(t, "OnEnable"),
                         Start = Method(t, "Start"), Update = Method(t, "Update"), FixedUpdate = Method(t, "FixedUpdate"),
-                        OnDestroy = Method(t, "OnDestroy"),
                     };
                 }
                 behaviours.Add(b);
@@ -458,7 +442,7 @@ namespace UnityEngine
         }
 
         // Brings a behaviour's lifecycle in line with its state: Awake once when first active in
-        // the loaded scene, OnEnable / OnDisable as it becomes active and enabled or stops being so.
+        // the loaded scene, OnEnable as it becomes active and enabled.
         internal static void Refresh(MonoBehaviour b)
         {
             if (b.destroyed) return;
@@ -474,7 +458,7 @@ namespace UnityEngine
                 }
                 bool on = active && b.awoken && b.enabled && !b.destroyed;
                 if (on && !b.enabledCalled) { b.enabledCalled = true; Call(b, b.life.OnEnable); }
-                else if (!on && b.enabledCalled) { b.enabledCalled = false; Call(b, b.life.OnDisable); }
+                else if (!on && b.enabledCalled) { b.enabledCalled = false; }
             }
             if (!go.activeInHierarchy) StopCoroutines(b); // deactivating an object stops its coroutines
         }
@@ -564,14 +548,6 @@ namespace UnityEngine
             switch (v)
             {
                 case Object o: return map.TryGetValue(o, out var r) ? r : o;
-                case Array a:
-                    var arr = (Array)a.Clone();
-                    for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), map), i);
-                    return arr;
-                case IList l when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
-                    var list = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var x in l) list.Add(CopyValue(x, map));
-                    return list;
                 default: return v;
             }
         }
@@ -641,7 +617,7 @@ namespace UnityEngine
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver on " + go.name);
         }
 
-        // Converts an argument to a parameter type: strings are parsed (numbers, bools, enums).
+        // Converts an argument to a parameter type: strings are parsed (numbers, bools).
         internal static bool TryConvert(object value, Type type, out object result)
         {
             result = null;
@@ -656,8 +632,7 @@ namespace UnityEngine
                 if (value is string s)
                 {
                     s = s.Trim();
-                    if (type.IsEnum) result = Enum.Parse(type, s, true);
-                    else if (type == typeof(bool)) result = s == "1" || (s != "0" && bool.Parse(s));
+                    if (type == typeof(bool)) result = s == "1" || (s != "0" && bool.Parse(s));
                     else result = Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
                 }
                 else result = Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
@@ -689,10 +664,7 @@ namespace UnityEngine
             var y = c.routine.Current;
             c.resumeFrame = frame + 1;
             c.resumeTime = 0;
-            c.wait = null;
             if (y is WaitForSeconds w) c.resumeTime = time + w.seconds;
-            else if (y is Coroutine co) c.wait = co;
-            else if (y is IEnumerator nested) c.wait = StartCoroutine(c.owner, nested);
             // null, WWW and AsyncOperation (the network is synchronous): the next frame
         }
 
@@ -701,7 +673,7 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray())
             {
                 if (c.owner.destroyed) c.done = true;
-                if (!c.done && frame >= c.resumeFrame && time >= c.resumeTime - Eps && (c.wait == null || c.wait.done)) Advance(c);
+                if (!c.done && frame >= c.resumeFrame && time >= c.resumeTime - Eps) Advance(c);
             }
             coroutines.RemoveAll(c => c.done);
         }
@@ -714,12 +686,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate) =>
             invokes.Add(new InvokeEntry { owner = owner, method = method, next = time + delay, rate = rate });
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            foreach (var e in invokes)
-                if (e.owner == owner && (method == null || e.method == method)) e.dead = true;
-        }
 
         static void RunInvokes()
         {
@@ -770,11 +736,6 @@ namespace UnityEngine
 
         static void DestroyComponent(Component c)
         {
-            if (c is MonoBehaviour b)
-            {
-                if (b.enabledCalled) { b.enabledCalled = false; Call(b, b.life.OnDisable); }
-                if (b.awoken) Call(b, b.life.OnDestroy);
-            }
             c.destroyed = true;
         }
     }

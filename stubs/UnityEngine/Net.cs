@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public bool isDone => true;
 
-        public byte[] bytes => data;
-
         public string text => Encoding.UTF8.GetString(data);
 
         // A new texture from the bytes, named after the URL's file name.

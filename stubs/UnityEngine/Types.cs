@@ -136,18 +136,15 @@ namespace UnityEngine
         readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
         public void SetVector(string name, Vector4 value) => vectors[name] = value;
-        public Vector4 GetVector(string name) => vectors.TryGetValue(name, out var v) ? v : default;
     }
 
     public sealed class AudioClip : Object { }
 
-    // Debug.Log goes to standard output; errors, warnings and exceptions to standard error.
+    // Debug.Log goes to standard output; errors and exceptions to standard error.
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
     }
@@ -156,7 +153,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 0.02f;
-        public static float time => (float)Engine.time;
     }
 
     public static class Screen
@@ -189,8 +185,6 @@ namespace UnityEngine
         static readonly System.Random rng = new System.Random();
 
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max); // max exclusive
-
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     // Reads Application.dataPath/Resources; a GameObject "prefab" is an empty asset named after the path.

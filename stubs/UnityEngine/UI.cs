@@ -97,8 +97,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-
         public void Invoke()
         {
             foreach (var call in calls.ToArray()) call();
@@ -118,10 +116,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
-
-        public Vector2 position { get; set; }
-
-        public GameObject pointerPress { get; set; }
     }
 }
 
@@ -171,12 +165,7 @@ namespace UnityEngine.UI
         internal override void CopyFrom(Component source) { base.CopyFrom(source); texture = ((RawImage)source).texture; }
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable { get; set; } = true;
-
-        internal override void CopyFrom(Component source) { base.CopyFrom(source); interactable = ((Selectable)source).interactable; }
-    }
+    public class Selectable : Behaviour { }
 
     // Listeners added at run time are not copied by Instantiate (as in Unity).
     public sealed class Button : Selectable
@@ -196,12 +185,5 @@ namespace UnityEngine.UI
         internal override void CopyFrom(Component source) { base.CopyFrom(source); v = ((Slider)source).v; }
     }
 
-    public sealed class Scrollbar : Selectable
-    {
-        float v;
-
-        public float value { get => v; set => v = Math.Clamp(value, 0f, 1f); }
-
-        internal override void CopyFrom(Component source) { base.CopyFrom(source); v = ((Scrollbar)source).v; }
-    }
+    public sealed class Scrollbar : Selectable { }
 }
