@@ -55,7 +55,7 @@ namespace UnityEngine
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             switch (original)
             {
-                case GameObject go: return Engine.CloneTree(go, parent, out _);
+                case GameObject go: return Engine.CloneTree(go, parent);
                 case Texture2D tex: return tex.Copy();
                 default: throw new NotSupportedException("Instantiate of " + original.GetType().Name);
             }
@@ -458,7 +458,7 @@ namespace UnityEngine
                 }
                 bool on = active && b.awoken && b.enabled && !b.destroyed;
                 if (on && !b.enabledCalled) { b.enabledCalled = true; Call(b, b.life.OnEnable); }
-                else if (!on && b.enabledCalled) { b.enabledCalled = false; }
+                else if (!on) b.enabledCalled = false;
             }
             if (!go.activeInHierarchy) StopCoroutines(b); // deactivating an object stops its coroutines
         }
@@ -505,9 +505,9 @@ namespace UnityEngine
             foreach (var t in go.transform.children.ToArray()) FillFields(t.gameObject);
         }
 
-        internal static GameObject CloneTree(GameObject source, Transform parent, out Dictionary<Object, Object> map)
+        internal static GameObject CloneTree(GameObject source, Transform parent)
         {
-            map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<Component[]>();
             var copy = CopyObjects(source, parent, map, pairs);
             copy.name = source.name + "(Clone)";
@@ -543,14 +543,8 @@ namespace UnityEngine
         }
 
         // Field values of a copied script: references into the copied tree point at the copies.
-        static object CopyValue(object v, Dictionary<Object, Object> map)
-        {
-            switch (v)
-            {
-                case Object o: return map.TryGetValue(o, out var r) ? r : o;
-                default: return v;
-            }
-        }
+        static object CopyValue(object v, Dictionary<Object, Object> map) =>
+            v is Object o && map.TryGetValue(o, out var r) ? r : v;
 
         internal static GameObject Find(string name)
         {
