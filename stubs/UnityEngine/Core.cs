@@ -259,6 +259,8 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+
+        public void CancelInvoke() => Engine.CancelInvokes(this);
     }
 
     public class YieldInstruction { }
@@ -288,7 +290,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        internal sealed class Life { internal MethodInfo Awake, OnEnable, Start, Update, FixedUpdate; }
+        internal sealed class Life { internal MethodInfo Awake, OnEnable, OnDisable, Start, Update, FixedUpdate; }
 
         sealed class InvokeEntry { internal MonoBehaviour owner; internal string method; internal double next, rate; internal bool dead; }
 
@@ -412,7 +414,7 @@ namespace UnityEngine
                     var t = b.GetType();
                     lives[t] = b.life = new Life
                     {
-                        Awake = Method(t, "Awake"), OnEnable = Method(t, "OnEnable"),
+                        Awake = Method(t, "Awake"), OnEnable = Method(t, "OnEnable"), OnDisable = Method(t, "OnDisable"),
                         Start = Method(t, "Start"), Update = Method(t, "Update"), FixedUpdate = Method(t, "FixedUpdate"),
                     };
                 }
@@ -442,7 +444,7 @@ namespace UnityEngine
         }
 
         // Brings a behaviour's lifecycle in line with its state: Awake once when first active in
-        // the loaded scene, OnEnable as it becomes active and enabled.
+        // the loaded scene, OnEnable / OnDisable as it becomes active and enabled or stops being so.
         internal static void Refresh(MonoBehaviour b)
         {
             if (b.destroyed) return;
@@ -458,7 +460,7 @@ namespace UnityEngine
                 }
                 bool on = active && b.awoken && b.enabled && !b.destroyed;
                 if (on && !b.enabledCalled) { b.enabledCalled = true; Call(b, b.life.OnEnable); }
-                else if (!on) b.enabledCalled = false;
+                else if (!on && b.enabledCalled) { b.enabledCalled = false; Call(b, b.life.OnDisable); }
             }
             if (!go.activeInHierarchy) StopCoroutines(b); // deactivating an object stops its coroutines
         }
@@ -681,6 +683,12 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate) =>
             invokes.Add(new InvokeEntry { owner = owner, method = method, next = time + delay, rate = rate });
 
+        internal static void CancelInvokes(MonoBehaviour owner)
+        {
+            foreach (var e in invokes)
+                if (e.owner == owner) e.dead = true;
+        }
+
         static void RunInvokes()
         {
             foreach (var e in invokes.ToArray())
@@ -730,6 +738,7 @@ namespace UnityEngine
 
         static void DestroyComponent(Component c)
         {
+            if (c is MonoBehaviour b && b.enabledCalled) { b.enabledCalled = false; Call(b, b.life.OnDisable); }
             c.destroyed = true;
         }
     }
