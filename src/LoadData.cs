@@ -19,14 +19,16 @@ public class LoadData : MonoBehaviour
      
             var www1 = UnityWebRequest.Post(path, form); 
           
-        yield return www1;
+        yield return www1.SendWebRequest();
     
-        if (www.error==null)
+        if (www.error!=null)
         {
            
             Debug.Log(www.error);
 
         }
+        www.Dispose();
+        www1.Dispose();
     }
 
 

@@ -146,6 +146,9 @@ public class ReceiveNetData : MonoBehaviour
         yield return request.SendWebRequest();
         string _message = request.downloadHandler.text;
         Debug.Log("接收的message：" + _message);
+        if (request.error != null)//请求失败时不覆盖，沿用上次保存的数据
+            _message = Decrypt(File.ReadAllText(readPath));
+        request.Dispose();
         WriteData(_message, readPath, id);
     }
     /// <summary>

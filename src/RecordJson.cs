@@ -47,7 +47,7 @@ public class RecordJson : MonoBehaviour
         FileInfo t = new FileInfo(path);
         if (!File.Exists(path))
         {
-            t.CreateText();
+            t.CreateText().Close();
         }
 
         StreamReader sr = new StreamReader(path);
@@ -60,7 +60,7 @@ public class RecordJson : MonoBehaviour
         if (jsonStr.Length != 0)
         {
             Debug.Log(jsonStr.Length);
-            if (data["isGetWindow"].ToString() != null || data["isGetWindow"].ToString() != "")
+            if (data.ContainsKey("isGetWindow") && data["isGetWindow"].ToString() != "")
             {
                 DataManager.isGetWindow = int.Parse(data["isGetWindow"].ToString());
                 if (DataManager.isGetWindow != 0)
@@ -73,7 +73,7 @@ public class RecordJson : MonoBehaviour
                 }
             }
 
-            if (data["IsOverYinDao"].ToString() != null || data["IsOverYinDao"].ToString() != "")
+            if (data.ContainsKey("IsOverYinDao") && data["IsOverYinDao"].ToString() != "")
             {
                 DataManager.IsOverYinDao = bool.Parse(data["IsOverYinDao"].ToString());
                 DataManager.IsOverYinDao = true;
@@ -102,7 +102,7 @@ public class RecordJson : MonoBehaviour
         FileInfo t = new FileInfo(path);
         if (!File.Exists(path))
         {
-            t.CreateText();
+            t.CreateText().Close();
         }
 
         string jsonStr = JsonMapper.ToJson(dataManager);
@@ -119,7 +119,7 @@ public class RecordJson : MonoBehaviour
         FileInfo t = new FileInfo(path);
         if (!File.Exists(path))
         {
-            t.CreateText();
+            t.CreateText().Close();
         }
 
         StreamReader sr = new StreamReader(path);
@@ -206,14 +206,20 @@ public class RecordJson : MonoBehaviour
                 Debug.Log("wx_img_path");
                 SaveToLocal();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                Debug.Log("首次登录异常信息：" + e);
             }
         }
         else//是给data里面相应的字段信息赋值
         {
             Debug.Log("非首次登录执行");
+            //存档缺少的字段（如更新后新增的）取当前默认值，日期取今天
+            JsonData defaults = JsonMapper.ToObject(JsonMapper.ToJson(new DataManager()));
+            foreach (string key in defaults.Keys)
+            {
+                if (!data.ContainsKey(key)) data[key] = defaults[key] ?? DateTime.Now.ToShortDateString();
+            }
 
                 try
             {

@@ -48,7 +48,7 @@ public class jsonChange : MonoBehaviour
         FileInfo t = new FileInfo(path);
         if (!File.Exists(path))
         {
-            t.CreateText();
+            t.CreateText().Close();
 
         }
 
@@ -191,7 +191,7 @@ public class jsonChange : MonoBehaviour
         FileInfo t = new FileInfo(path);
         if (!File.Exists(path))
         {
-            t.CreateText();
+            t.CreateText().Close();
 
         }
 
@@ -218,7 +218,7 @@ public class jsonChange : MonoBehaviour
         FileInfo t = new FileInfo(path);
         if (!File.Exists(path))
         {
-            t.CreateText();
+            t.CreateText().Close();
 
         }
 

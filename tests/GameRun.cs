@@ -16,6 +16,7 @@ public class GameRun
     static readonly string Root = FindRoot();
     public readonly string Data = Directory.CreateTempSubdirectory("farm").FullName;
     public string Output = "";
+    public string ServerUrl = Server;
 
     static int FreePort()
     {
@@ -51,7 +52,7 @@ public class GameRun
             RedirectStandardError = true,
             WorkingDirectory = Root,
         };
-        info.Environment["GAME_SERVER"] = Server;
+        info.Environment["GAME_SERVER"] = ServerUrl;
         info.Environment["PORT"] = FreePort().ToString();
         using Process process = Process.Start(info);
         string errors = "";

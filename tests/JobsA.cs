@@ -68,6 +68,12 @@ public class JobsAJobs
         Assert.Equal(config["General"]["StealTimes"].ToString(), saved["recordStealTimes"].ToString());
         Assert.Equal("1234", saved["TotalGlod"].ToString());
         Assert.Equal(config["Appointment"].Count, saved["timeRewardMoney"].Count);
+
+        //服务器不可达：保存的配置不被覆盖，照常读入
+        game.ServerUrl = "http://127.0.0.1:1";
+        game.Run("wait 1", "show SeedStore/m_Content");
+        Assert.Equal(stored, File.ReadAllText(Path.Combine(game.Data, "downjson.json")).Trim());
+        Assert.Contains("text=\"售价:" + seeds[0]["SellPriceRed"] + "红包/个\"", game.Output);
     }
 
     [Fact]
@@ -125,6 +131,7 @@ public class JobsAJobs
         before["_GuoShiNum"][2] = 3;
         before["recordStealTimes"] = 2;
         before["timeRewardFlag"] = 1;
+        ((System.Collections.IDictionary)before).Remove("UserSlider");//更新前的存档少一个字段
         File.WriteAllText(Path.Combine(game.Data, "recorddata.json"), before.ToJson());
 
         game.Run("wait 1", "show treeGrowth/m_growthSlider", "show SeedStore/Tree", "show Panel/m_TotalWater", "show Panel/m_TotalGlod",

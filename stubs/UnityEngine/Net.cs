@@ -49,7 +49,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
         readonly byte[] data;
@@ -80,6 +80,8 @@ namespace UnityEngine
                 return t;
             }
         }
+
+        public void Dispose() { }
     }
 
     public class WWWForm
@@ -183,7 +185,7 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
         readonly string url, method;
@@ -217,6 +219,8 @@ namespace UnityEngine.Networking
             r.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
             return r;
         }
+
+        public void Dispose() { }
     }
 }
 
