@@ -29,6 +29,10 @@ public class PropsMove : MonoBehaviour {
     {
         InvokeRepeating("PlayAni", 3f, 120f);
     }
+    void OnDisable()
+    {
+        CancelInvoke();
+    }
 
     void Start () {
 		
@@ -58,7 +62,7 @@ public class PropsMove : MonoBehaviour {
         animator.enabled = true;
         m_Props.active = true;
         m_DaoJiShi.SetActive(false);
-        int TotalTime = int.Parse(jsonChange.list.Props[1].CountdownOfProps);
+        int TotalTime = int.Parse(jsonChange.list.Props[PropsId].CountdownOfProps);
         yield return new WaitForSeconds(3f);
         animator.speed = 1;
         animator.Play("Props");

@@ -9,8 +9,12 @@ public class SaveMoney : MonoBehaviour {
 	public GameObject m_Save_But,m_Save_ButGrey;
 	public Text saveMoneyText;
 	public GameObject RedBag,RedBag_end;
+	private DateTime day = DateTime.Now.Date;
 	void OnEnable(){
 		UIEventListener.Get(m_Save_But,2).onIntClick += checkBut;
+	}
+	void OnDisable(){
+		UIEventListener.Get(m_Save_But).onIntClick -= checkBut;
 	}
 	public void checkBut(GameObject g,int i){
 		switch (i) {
@@ -29,7 +33,8 @@ public class SaveMoney : MonoBehaviour {
 	}
 	public void redBagFly(){
 		RedBag.active = true;
-		RedBag.transform.DOMove (RedBag_end.transform.position, 1);
+		Vector3 redBagPos = RedBag.transform.position;
+		RedBag.transform.DOMove (RedBag_end.transform.position, 1).OnComplete (() => RedBag.transform.position = redBagPos);
 		StartCoroutine (ee());
 	}
 	public IEnumerator ee(){
@@ -43,7 +48,8 @@ public class SaveMoney : MonoBehaviour {
 	public void Update(){
 		saveMoneyText.text = DataManager.saveMoney.ToString();
 
-		if (DateTime.Now.Hour == 0 && DateTime.Now.Minute == 0 && DateTime.Now.Second == 0) {
+		if (DateTime.Now.Date != day) {
+			day = DateTime.Now.Date;
 			checkBut (null, 2);
 		}
 	}

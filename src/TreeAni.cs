@@ -1,6 +1,6 @@
 /*
- * Registers SetAni as this object's click handler when enabled; each click makes the Animator
- * evaluate with zero elapsed time.
+ * Registers SetAni as this object's click handler when enabled and removes it when disabled;
+ * each click makes the Animator evaluate with zero elapsed time.
  */
 using UnityEngine;
 
@@ -12,6 +12,10 @@ public class TreeAni : MonoBehaviour
     {
         UIEventListener.Get(gameObject).onClick += SetAni;
 
+    }
+    private void OnDisable()
+    {
+        UIEventListener.Get(gameObject).onClick -= SetAni;
     }
     public void SetAni(GameObject go)
     {

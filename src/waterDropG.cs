@@ -24,6 +24,9 @@ public class waterDropG : MonoBehaviour {
         // 10s后开始，每10s创建一个水滴
         InvokeRepeating ("CreateEnemy", 10f, 10f);
     }
+    void OnDisable () {
+        CancelInvoke ();
+    }
 	void Start () {
         Application.targetFrameRate = 60;
     }
@@ -53,6 +56,7 @@ public class waterDropG : MonoBehaviour {
                         int b = r.Next (81 + flag * 15, 100 + flag * 15);                        
                         vecter = new Vector3 (a, b, 0);  
                         Thread.Sleep (100);
+                        vecters = m_tree.transform.GetChild (i).localPosition;
                         float Distance = Vector3.Distance (vecters, vecter);
                         if (Distance < maxF) {
                             maxF = Distance;
