@@ -810,6 +810,9 @@ public class ControlPanel : MonoBehaviour
             GoldMove();
         }
 
+        m_getLevel.SetActive(false);
+        m_BgPanel.SetActive(false);
+        RecordJson.Instance.SaveToLocal();
         Debug.Log("直接获得红包金币");
     }
 

@@ -110,7 +110,7 @@ public class SeedStore : MonoBehaviour
                 if (DataManager.level >= int.Parse(seedAttributes[listSeed[i]].Unlocking))
                 {
                     Debug.Log("等级解锁购买" + i);
-                    BuyType();
+                    BuyType(i);
                 }
                 else
                 {
@@ -131,7 +131,7 @@ public class SeedStore : MonoBehaviour
                 Debug.Log("是否视频解锁::" + i + "::" + DataManager.isvideoLock[i]);
                 if (DataManager.isvideoLock[i] == -1)
                 {
-                    BuyType();
+                    BuyType(i);
                 }
                 else
                 {
@@ -151,7 +151,7 @@ public class SeedStore : MonoBehaviour
             else if (seedAttributes[listSeed[i]].Unlocking == "None")
             {
                 Debug.Log("无锁" + i);
-                BuyType();
+                BuyType(i);
             }
         }
 
@@ -159,9 +159,9 @@ public class SeedStore : MonoBehaviour
     }
 
     //购买类型
-    public void BuyType()
+    public void BuyType(int i)
     {
-        for (int i = 0; i < seedAttributes.Count; i++)
+        if (i < seedAttributes.Count)
         {
             //红包金币购买
             if (seedAttributes[listSeed[i]].BuyType == "1" || seedAttributes[listSeed[i]].BuyType == "2")
@@ -737,13 +737,13 @@ public class SeedStore : MonoBehaviour
                     m_GetGame.Add(button.name, button);
                 }
 
+                getSeed();
                 isHaveSeed = true;
             }
             else
             {
                 Debug.Log("已种植");
             }
-            getSeed();
        
     }
 

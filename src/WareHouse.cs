@@ -87,6 +87,20 @@ public class WareHouse : MonoBehaviour
         UIEventListener.Get(m_CanKuSellAllBut).onClick += SellAllGuoZi;
         UIEventListener.Get(m_All_SellBut).onClick += SellAllWindow;
     }
+    void OnDisable()
+    {
+        // Removes what OnEnable added, so enabling the panel again does not stack the handlers.
+        for (int i = 0; i < m_GuoShi.Length; i++)
+        {
+            UIEventListener.Get(m_GuoShi[i].transform.FindChild("sellBut").gameObject).onIntClick -= SellGuoZi;
+        }
+        for (int i = 0; i < 5; i++)
+        {
+            UIEventListener.Get(m_single_SellBut[i]).onIntClick -= SellWindow;
+        }
+        UIEventListener.Get(m_CanKuSellAllBut).onClick -= SellAllGuoZi;
+        UIEventListener.Get(m_All_SellBut).onClick -= SellAllWindow;
+    }
     public void getredBag()
     {
 
@@ -107,12 +121,10 @@ public class WareHouse : MonoBehaviour
         }
         for (int i = 0; i < m_GuoShi.Length; i++)
         {
-            // Shows count times red price, e.g. 4 fruit at "3" gives "12". int.Parse throws
-            // FormatException on a price with a decimal point, unlike the float.Parse used
-            // elsewhere.
+            // Shows count times red price, e.g. 4 fruit at "3" gives "12" and 3 at "2.5" gives "7.5".
             m_GuoShi[i].transform.
                 FindChild("seedsRedBag").GetComponent<Text>().text =
-                (int.Parse(jsonChange.list.Seed_Shop[i].SellPriceRed) * DataManager._GuoShiNum[i]).ToString();
+                (float.Parse(jsonChange.list.Seed_Shop[i].SellPriceRed) * DataManager._GuoShiNum[i]).ToString();
         
         }
     }
@@ -167,8 +179,9 @@ public class WareHouse : MonoBehaviour
         DataManager.PartTotalGlod = DataManager.PartTotalGlod - gold;
         for (int j=0;j< m_Part_TotalRedBag.Length;j++)
         {
-            m_Part_TotalRedBag[j].text = redBag.ToString();
-            m_Part_TotalGlod[j].text = gold.ToString();
+            // Each kind keeps its own pending amount, as ShowTotalSell sets it; the kind sold here drops to 0.
+            m_Part_TotalRedBag[j].text = (j == i ? 0 : DataManager._GuoShiNum[j] * float.Parse(jsonChange.list.Seed_Shop[j].SellPriceRed)).ToString();
+            m_Part_TotalGlod[j].text = (j == i ? 0 : DataManager._GuoShiNum[j] * float.Parse(jsonChange.list.Seed_Shop[j].SellPriceGold)).ToString();
         }
         m_Part_TotalGold_All.text = DataManager.PartTotalRedBag.ToString();
         m_Part_TotalRedBag_All.text = DataManager.PartTotalGlod.ToString();

@@ -94,11 +94,13 @@ public class JobsAJobs
     public void Job3SeedStorePlantsUnlocksAndKeepsTheTree()
     {
         GameRun game = new GameRun();
-        game.Run("wait 1", "click Panel/m_Bth_SeedStore", "show SeedStore/m_Content/哈密瓜/seedLevel",
+        Sdk(game, "5", "3000", "3000");
+        game.Run("wait 1", "send SeedStore InitSeed", "click Panel/m_Bth_SeedStore", "show SeedStore/m_Content/哈密瓜/seedLevel", "show SeedStore/m_Content/百香果/seedVideoBuy",
             "click SeedStore/m_Content/金苹果/seed", "click SeedStore/m_Content/百香果/seedVideo", "wait 0.1",
             "click SeedStore/m_Content/苹果/seed", "click Panel/m_Bth_SeedStore", "click SeedStore/m_Content/金苹果/seed",
             "show SeedStore", "show Panel/m_getLock", "show Panel/m_TotalGlod");
         Assert.Contains("text=\"Lv.5解锁\"", game.Output);
+        Assert.Contains("seedVideoBuy [off]", game.Line("seedVideoBuy"));
         Assert.Contains("sdk: playfromRewardVideo seed_2 B", game.Output);
         Assert.Contains("text=\"恭喜你成功解锁百香果\"", game.Output);
         Assert.Contains("text=\"2900\"", game.Line("m_TotalGlod"));

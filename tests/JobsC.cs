@@ -53,10 +53,11 @@ public class JobsCTests
     {
         GameRun game = Prepared(d => { d["_GuoShiNum"][0] = 3; d["_GuoShiNum"][1] = 2; d["_GuoShiNum"][2] = 1; });
         game.Run("click Panel/m_Bth_cangKu", "click WareHouse/m_GuoShi/0/sellBut", "show WareHouse/m_SellSingle_Window/0/fruitImageSale/allsell/appNum",
-            "click WareHouse/m_single_SellBut/0", "wait 1", "show Panel/m_TotalRed", "click WareHouse/m_CanKuSellAllBut", "show WareHouse/m_SingleApplePar",
+            "click WareHouse/m_single_SellBut/0", "wait 1", "show Panel/m_TotalRed", "show WareHouse/m_Part_TotalRedBag/1", "click WareHouse/m_CanKuSellAllBut", "show WareHouse/m_SingleApplePar",
             "click WareHouse/m_All_SellBut", "wait 1", "click WareHouse/m_CanKuSellAllBut", "show SeedStore/m_showTip");
         Assert.Contains("text=\"3\"", game.Line("appNum"));
         Assert.Contains("text=\"3030\"", game.Line("m_TotalRed"));
+        Assert.Contains("text=\"40\"", game.Line("1"));
         Assert.Contains("sdk: levelInfoPost 1 3030 3015", game.Output);
         Assert.Equal(2, Count(game.Output, "singAppleNum(Clone) [on]"));
         Assert.Contains("text=\"没有果实哦,快去种植吧\"", game.Line("showText(Clone)"));
@@ -65,6 +66,23 @@ public class JobsCTests
         Assert.Equal(3050.0, (double)saved["TotalGlod"]);
         Assert.Equal(100.0, (double)saved["Exp"]);
         Assert.Equal("[0,0,0,0,0]", saved["_GuoShiNum"].ToJson());
+
+        //进程内：面板关了再开，按钮只处理一次；红包售价带小数也能显示
+        Engine.Frame();
+        GameObject go = new GameObject("house");
+        go.SetActive(false);
+        WareHouse house = go.AddComponent<WareHouse>();
+        GameObject[] objects = Enumerable.Range(0, 9).Select(i => new GameObject(i.ToString())).ToArray();
+        (house.m_GuoShi, house.m_GuoShi_seedsRedBag, house.m_single_SellBut, house.m_CanKuSellAllBut, house.m_All_SellBut) = (objects[..1], objects[1..2], objects[2..7], objects[7], objects[8]);
+        jsonChange.list.Seed_Shop = new() { new Seed_Shop { SellPriceRed = "2.5" } };
+        go.SetActive(true);
+        go.SetActive(false);
+        go.SetActive(true);
+        Assert.Single(UIEventListener.Get(house.m_All_SellBut).onClick.GetInvocationList());
+        house.Initwarehouse();
+        DataManager._GuoShiNum[0] = 3;
+        house.Initwarehouse();
+        Assert.Equal("7.5", objects[0].transform.Find("seedsRedBag").GetComponent<Text>().text);
     }
 
     [Fact]
@@ -72,12 +90,13 @@ public class JobsCTests
     {
         GameRun game = Prepared(d => { d["Exp"] = 290; d["_GuoShiNum"][0] = 1; });
         game.Run("click Panel/m_Bth_cangKu", "click WareHouse/m_GuoShi/0/sellBut", "click WareHouse/m_single_SellBut/0", "wait 1",
-            "show Panel/m_getLevel", "show Panel/m_UserLevel", "click Panel/m_getLevel/getLevelSingle", "wait 1", "show Panel/m_TotalRed");
+            "show Panel/m_getLevel", "show Panel/m_UserLevel", "click Panel/m_getLevel/getLevelSingle", "wait 1", "click Panel/m_getLevel/getLevelSingle", "wait 1", "show Panel/m_TotalRed");
         Assert.Contains("m_getLevel [on]", game.Output);
         Assert.Contains("Text [on] text=\"300\"", game.Output);
         Assert.Contains("text=\"2\"", game.Line("m_UserLevel"));
         Assert.Contains("text=\"3310\"", game.Line("m_TotalRed"));
         Assert.Equal(2, (int)game.Saved["level"]);
+        Assert.Equal(3310.0, (double)game.Saved["TotalRedBag"]);
     }
 
     [Fact]
