@@ -91,9 +91,11 @@ public class ChangeScene : MonoBehaviour
 		TreeAndGuozi ();
 	}
 	IEnumerator LoadRobotImage(string path){
-		WWW www = new WWW (path);
-		yield return www;
-		m_PerImage.texture = www.texture;
+		using (WWW www = new WWW (path)) {
+			yield return www;
+			if (string.IsNullOrEmpty (www.error))
+				m_PerImage.texture = www.texture;
+		}
 	}
 	public void ShitWindow(){
 		if (DataManager.recordStealTimes <= 0) {
@@ -285,8 +287,13 @@ public class ChangeScene : MonoBehaviour
 			return;
 		}
 	}
+	DateTime stealDay;//偷取次数重置到的那天，起始为上次登录那天
 	public void Update(){
-		if (DateTime.Now.Hour == 0 && DateTime.Now.Minute == 0 && DateTime.Now.Second == 0) {
+		if (stealDay == DateTime.MinValue && DataManager.recordTime != 0) {
+			stealDay = TimeZone.CurrentTimeZone.ToLocalTime (new DateTime (1970, 1, 1)).AddSeconds (DataManager.recordTime).Date;
+		}
+		if (stealDay != DateTime.MinValue && stealDay < DateTime.Today) {
+			stealDay = DateTime.Today;
 			DataManager.recordStealTimes = int.Parse (jsonChange.list.General.StealTimes);
 			RecordJson.Instance.SaveToLocal ();
 		}

@@ -59,7 +59,7 @@ public class EnemyDynamic : MonoBehaviour
         {
             for (int i = 0; i < DataManager.Auto_ID.Count; i++)
             {
-                LoadDynamicLocal(DataManager.Auto_ID[i], DataManager.Auto_ID[i], DataManager.AutoFruits[i]);
+                LoadDynamicLocal(DataManager.Auto_ID[i], DataManager.AutoWater[i], DataManager.AutoFruits[i]);
 
             }
         }
@@ -210,17 +210,14 @@ public class EnemyDynamic : MonoBehaviour
     public void ILoadDynamic(int random, double waterNum, int fruitsNum, int fruitId)
     {
         string s = waterNum.ToString();
-        for (int i = 0; i < DataManager.robotDynamicIns.Count; i++)
-        {
-            int _random = DataManager.robotDynamicIns[i].randomNum;
-            m_dynamicSon[_random].active = true;
-            
-            m_dynamicSon[_random].transform.Find("dyNickName").GetComponent<Text>().text =jsonChange.list.TenRobot[_random].nickname ;
-            m_dynamicSon[_random].transform.Find("level/Text").GetComponent<Text>().text = jsonChange.list.TenRobot[_random].level;
-            choiceStealWater(m_dynamicSon[_random].transform.Find("seedsMoney").GetComponent<Text>(), waterNum, fruitsNum);
-            m_dynamicSon_Image[_random].texture = dynamicImage[_random];
+        int _random = random;
+        m_dynamicSon[_random].active = true;
 
-        }
+        m_dynamicSon[_random].transform.Find("dyNickName").GetComponent<Text>().text =jsonChange.list.TenRobot[_random].nickname ;
+        m_dynamicSon[_random].transform.Find("level/Text").GetComponent<Text>().text = jsonChange.list.TenRobot[_random].level;
+        choiceStealWater(m_dynamicSon[_random].transform.Find("seedsMoney").GetComponent<Text>(), waterNum, fruitsNum);
+        StartCoroutine(LoadImage(m_dynamicSon[_random], _random));
+
         RecordJson.Instance.SaveToLocal();
     }
 
@@ -229,11 +226,12 @@ public class EnemyDynamic : MonoBehaviour
     /// </summary>
     public IEnumerator LoadImage(GameObject dynamic, int random)
     {
-        WWW www = new WWW(jsonChange.list.TenRobot[random].heat_img);
+        using (WWW www = new WWW(jsonChange.list.TenRobot[random].heat_img))
+        {
+            yield return www;
 
-        yield return www;
-
-        dynamic.transform.Find("headImage/Image/headImage").GetComponent<RawImage>().texture = www.texture;
+            dynamic.transform.Find("headImage/Image/headImage").GetComponent<RawImage>().texture = www.texture;
+        }
     }
 
     public void choiceStealWater(Text stealNum, double waterNum, int fruitsNum)

@@ -17,6 +17,7 @@ public class WaterToKettle1 : MonoBehaviour
     {
         m_Target = GameObject.Find("Kettle");
         m_Target1 = GameObject.Find("Kettle1");
+        isEnter = false;
 
     }
     void Start()
@@ -27,8 +28,11 @@ public class WaterToKettle1 : MonoBehaviour
 
     public void MoveToKettle(GameObject GO)
     {
+        if (isEnter)
+            return;
         if (DataManager.recordStealTimes > 0)
         {
+            isEnter = true;
             StartCoroutine(ee());
             NorroBexCallback.Instance.eventRidPost("100504", 1);
         }

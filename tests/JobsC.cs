@@ -94,6 +94,11 @@ public class JobsCTests
         Assert.Equal(water + Drops(output).Sum(), (double)saved["TotalWater"]);
         int steals = Count(output, "eventRidPost 100503 1") + Count(output, "eventRidPost 100504 1");
         Assert.Equal(50 - steals, (int)saved["recordStealTimes"]);
+        //上次登录在昨天：偷取次数重置为 StealTimes
+        string sdk = Path.Combine(game.Data, "sdk.json");
+        File.WriteAllText(sdk, Regex.Replace(File.ReadAllText(sdk), "\"last_login_time\": \"[^\"]+\"", "\"last_login_time\": \"" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss") + "\""));
+        Assert.Contains("剩余偷取次数:5", game.Run("wait 1", "show ChangeScene/m_stealNum"));
+        Assert.Equal(5, (int)game.Saved["recordStealTimes"]);
     }
 
     [Fact]

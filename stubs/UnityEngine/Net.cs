@@ -49,7 +49,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
         readonly byte[] data;
@@ -80,6 +80,8 @@ namespace UnityEngine
                 return t;
             }
         }
+
+        public void Dispose() { }
     }
 
     public class WWWForm
