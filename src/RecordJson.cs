@@ -375,7 +375,7 @@ public class RecordJson : MonoBehaviour
                 robot.AutoFruits = (int)data["robotDynamicIns"][i]["AutoFruits"];
                 robot.level = data["robotDynamicIns"][i]["level"].ToString();
 
-                DataManager.robotDynamicIns.Insert(0, robot);
+                DataManager.robotDynamicIns.Add(robot);
             }
                 Debug.Log("json 引导4");
                 //用户信息json赋值处理
