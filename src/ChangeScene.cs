@@ -54,13 +54,13 @@ public class ChangeScene : MonoBehaviour
 	void OnEnable(){
 	}
 	void Start(){
-		UIEventListener.Get(m_Home, 2).onIntClick += ShitPanel;
-		UIEventListener.Get(m_HomeSteal,1).onIntClick += ShitPanel;
-		UIEventListener.Get (m_NextHome, 3).onIntClick += ShitPanel;
+		UIEventListener.Get(m_Home, 2).onIntClick += SwitchPanel;
+		UIEventListener.Get(m_HomeSteal,1).onIntClick += SwitchPanel;
+		UIEventListener.Get (m_NextHome, 3).onIntClick += SwitchPanel;
 		UIEventListener.Get (m_PlayVideo).onClick += PlayVideo;
 		UIEventListener.Get (m_TreeImage.gameObject).onClick += GetFruits;
 	}
-	public void ShitPanel(GameObject g,int i){
+	public void SwitchPanel(GameObject g,int i){
 		switch (i) {
 		case 1://附近home，
 			m_NextHome.SetActive (true);//偷取scene显示关闭
@@ -97,7 +97,7 @@ public class ChangeScene : MonoBehaviour
 				m_PerImage.texture = www.texture;
 		}
 	}
-	public void ShitWindow(){
+	public void ShowStealWindow(){
 		if (DataManager.recordStealTimes <= 0) {
 			m_StealContent.transform.FindChild ("Num/Text").GetComponent<Text> ().text = "x" + int.Parse (jsonChange.list.General.FreeSteal);
 			m_StealContent.active = true;
@@ -120,7 +120,7 @@ public class ChangeScene : MonoBehaviour
 	public void GetFruits(GameObject g){
 		Debug.Log(GteFruitID + "：果实ID");
 		if (DataManager.recordStealTimes <= 0) {
-			ShitWindow ();
+			ShowStealWindow ();
 			return;
 		}
 		System.Random R = new System.Random ();

@@ -20,8 +20,8 @@ public class ControlAudio : MonoBehaviour {
     /// <summary>
     /// Both start false, so both channels begin audible; true means muted.
     /// </summary>
-    private bool _isBgVideo;
-    private bool _isGameVideo;
+    private bool _isBgMute;
+    private bool _isGameMute;
 
     public static ControlAudio Instance;
 
@@ -39,30 +39,30 @@ public class ControlAudio : MonoBehaviour {
     {
         if (i == 0)
         {
-            if (!_isBgVideo)
+            if (!_isBgMute)
             {
-                _isBgVideo = true;
+                _isBgMute = true;
                 g.transform.GetChild(0).gameObject.SetActive(true);
                 CloseAudio(0, false);
             }
             else
             {
-                _isBgVideo = false;
+                _isBgMute = false;
                 g.transform.GetChild(0).gameObject.SetActive(false);
                 CloseAudio(0, true);
             }
         }
         else
         {
-            if (!_isGameVideo)
+            if (!_isGameMute)
             {
-                _isGameVideo = true;
+                _isGameMute = true;
                 g.transform.GetChild(0).gameObject.SetActive(true);
                 CloseAudio(1, false);
             }
             else
             {
-                _isGameVideo = false;
+                _isGameMute = false;
                 g.transform.GetChild(0).gameObject.SetActive(false);
                 CloseAudio(1, true);
             }

@@ -126,7 +126,7 @@ public class ControlPanel : MonoBehaviour
     public GameObject m_SetAudio;
 
     AndroidJavaClass javaClass;
-    AndroidJavaObject currenActivity;
+    AndroidJavaObject currentActivity;
     AndroidJavaClass unityPlayer;
     private SeedStore seedstore;
     private growthTree growthtree;
@@ -355,7 +355,7 @@ public class ControlPanel : MonoBehaviour
                 m_dynamic.SetActive(true);
                 if (isAutoPer)
                 {
-                    EnemyDynamic.Instance.shitGO();
+                    EnemyDynamic.Instance.LoadDynamicSinceLastLogin();
                     isAutoPer = false;
                 }
                 break;
@@ -494,7 +494,7 @@ public class ControlPanel : MonoBehaviour
                             DataManager.TotalWater -= 500;
                             m_kettlt.SetActive(false);
                             isplay = false;
-                            seedstore.treeGgggYinDao();
+                            seedstore.GrowTreeYinDao();
                         }
                     }
                     else
@@ -517,7 +517,7 @@ public class ControlPanel : MonoBehaviour
                             DataManager.TotalWater -= int.Parse(jsonChange.list.General.WateringNum);
                             m_kettlt.SetActive(false);
                             isplay = false;
-                            seedstore.treeGggg();
+                            seedstore.GrowTree();
                         }
                     }
                 }
@@ -593,7 +593,7 @@ public class ControlPanel : MonoBehaviour
     //广告播放
     public void PlaY_GG(GameObject g)
     {
-        javaClass.CallStatic("fullVideo", true, currenActivity);
+        javaClass.CallStatic("fullVideo", true, currentActivity);
     }
 
     public void timeRewardPlay(bool isdirection, string location)

@@ -45,7 +45,7 @@ public class EnemyDynamic : MonoBehaviour
     {
        
     }
-    public void shitGO() {
+    public void LoadDynamicSinceLastLogin() {
         Debug.Log("静茹shitGO");
         DateStringFromNow(GetDateTime(DataManager.recordTime));
 

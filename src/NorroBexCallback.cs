@@ -27,7 +27,7 @@ public class NorroBexCallback : MonoBehaviour
     /// first of them runs.
     /// </summary>
     public AndroidJavaClass javaClass;
-    AndroidJavaObject currenActivity;
+    AndroidJavaObject currentActivity;
     AndroidJavaClass unityPlayer;
 
     public Text showText;
@@ -339,9 +339,9 @@ public class NorroBexCallback : MonoBehaviour
         {
             // The location must start with Withdraw_ followed by an integer coin amount.
             // Withdraw_500 subtracts 500 coins and 0.05 from TotalMoney.
-            int withDarwIndex = int.Parse(videoLoc.Substring("Withdraw_".Length));
-            DataManager.TotalRedBag = DataManager.TotalRedBag - withDarwIndex;
-            DataManager.TotalMoney = DataManager.TotalMoney - (withDarwIndex / 10000.0);
+            int withDrawAmount = int.Parse(videoLoc.Substring("Withdraw_".Length));
+            DataManager.TotalRedBag = DataManager.TotalRedBag - withDrawAmount;
+            DataManager.TotalMoney = DataManager.TotalMoney - (withDrawAmount / 10000.0);
             showRPMoney();
         }
         else if (videoLoc.IndexOf("seed_") >= 0)
@@ -687,10 +687,10 @@ public class NorroBexCallback : MonoBehaviour
     /// <summary>
     /// 弹出提示
     /// </summary>
-    /// <param name="tes">Tost.</param>
-    public void showToast(string tes)
+    /// <param name="text">提示文字</param>
+    public void showToast(string text)
     {
-        javaClass.CallStatic("showToast", tes);
+        javaClass.CallStatic("showToast", text);
     }
     /// <summary>
     /// 微信分享接口

@@ -36,7 +36,7 @@ public class PersonYinDao : MonoBehaviour
             new Vector4(283.6f,400.2f,0,0),
             new Vector4(203.1f,71.2f,0,0)
         };
-    List<Vector3> YinDaoGamwevector3_2340 = new List<Vector3>()
+    List<Vector3> YinDaoGamevector3_2340 = new List<Vector3>()
         {
             new Vector3(-102.7f,22f,0),
             new Vector3(-109.6f,824f,0),
@@ -48,7 +48,7 @@ public class PersonYinDao : MonoBehaviour
             new Vector3(284,1154f,0),
             new Vector3(200f,857,0)
         };
-    List<Vector3> YinDaoGamwevector3_750 = new List<Vector3>()
+    List<Vector3> YinDaoGamevector3_750 = new List<Vector3>()
         {
             new Vector3(-102.7f,0f,0),
             new Vector3(-109.6f,666f,0),
@@ -60,7 +60,7 @@ public class PersonYinDao : MonoBehaviour
             new Vector3(284,863f,0),
             new Vector3(200f,711,0)
         };
-    List<Vector3> YinDaoGamwevector3_Band = new List<Vector3>()
+    List<Vector3> YinDaoGamevector3_Band = new List<Vector3>()
         {
             new Vector3(-102.7f,0f,0),
             new Vector3(-109.6f,748f,0),
@@ -74,7 +74,7 @@ public class PersonYinDao : MonoBehaviour
         };
 
 
-    List<Vector4> YinDaoGamwevector4_Band = new List<Vector4>()
+    List<Vector4> YinDaoGamevector4_Band = new List<Vector4>()
         {
              new Vector4(-102f,-663.49f,0,0),
             new Vector4(-110f,60f,0,0),
@@ -86,7 +86,7 @@ public class PersonYinDao : MonoBehaviour
             new Vector4(283.6f,330.7f,0,0),
             new Vector4(203.1f,71.2f,0,0)
         };
-    int _is750;
+    int _screenType;
     double width;
     double height;
 
@@ -119,35 +119,35 @@ public class PersonYinDao : MonoBehaviour
         Debug.Log("屏幕分辨率:::" + b);
         if ((b > 0.46 && b < 0.50) || (b > 0.50 && b < 0.56))
         {
-            _is750 = 1;
+            _screenType = 1;
         }
         else if (b > 0.56)
         {
-            _is750 = 0;
+            _screenType = 0;
         }
         else if (b == 0.5)
         {
-            _is750 = 2;
+            _screenType = 2;
         }
-        if (_is750 == 0)
+        if (_screenType == 0)
         {
             for (int i = 0; i < m_YinDao.Length; i++)
             {
-                m_YinDao[i].transform.localPosition = YinDaoGamwevector3_750[i];
+                m_YinDao[i].transform.localPosition = YinDaoGamevector3_750[i];
             }
         }
-        else if (_is750 == 1)
+        else if (_screenType == 1)
         {
             for (int i = 0; i < m_YinDao.Length; i++)
             {
-                m_YinDao[i].transform.localPosition = YinDaoGamwevector3_2340[i];
+                m_YinDao[i].transform.localPosition = YinDaoGamevector3_2340[i];
             }
         }
-        else if (_is750 == 2)
+        else if (_screenType == 2)
         {
             for (int i = 0; i < m_YinDao.Length; i++)
             {
-                m_YinDao[i].transform.localPosition = YinDaoGamwevector3_Band[i];
+                m_YinDao[i].transform.localPosition = YinDaoGamevector3_Band[i];
             }
         }
     }
@@ -197,18 +197,18 @@ public class PersonYinDao : MonoBehaviour
         switch (i)
         {
             case -1:
-                SetCenter(_is750, 0);
+                SetCenter(_screenType, 0);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 break;
             case 0:
                 transform.localPosition = vector3[0];
-                SetCenter(_is750, 1);
+                SetCenter(_screenType, 1);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 panel.m_seedStore.active = true;
                 break;
             case 1:
                 transform.localPosition = vector3[0];
-                SetCenter(_is750, 2);
+                SetCenter(_screenType, 2);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 seedstore.ChooseTree(null, 0, 0);
                 break;
@@ -218,14 +218,14 @@ public class PersonYinDao : MonoBehaviour
                 if (!DataManager.getTree)
                 {
                     CloseBut(i);
-                    SetCenter(_is750, 2);
+                    SetCenter(_screenType, 2);
                     gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                     DataManager.YinDaoId = i;
                 }
                 else
                 {
                     CloseBut(i+1);
-                    SetCenter(_is750, 3);
+                    SetCenter(_screenType, 3);
                     gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 280);
                     DataManager.YinDaoId = i+1;
                 }
@@ -236,13 +236,13 @@ public class PersonYinDao : MonoBehaviour
                 if (seedstore.isHavaTree)
                 {
                     seedstore.isHavaTree = false;
-                    SetCenter(_is750,4);
+                    SetCenter(_screenType,4);
                     gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                     fruits.StartApp(0);
                 }
                 else
                 {
-                    SetCenter(_is750, 4);
+                    SetCenter(_screenType, 4);
                     gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                     Debug.Log("关闭果树" + seedstore.Tree.GetComponent<UnityEngine.UI.RawImage>().enabled);
                 }
@@ -253,21 +253,21 @@ public class PersonYinDao : MonoBehaviour
                 break;
             case 4:
                 transform.localPosition = vector3[0];
-                SetCenter(_is750, 5);
+                SetCenter(_screenType, 5);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 panel.m_wareHouse.SetActive(true);
                 warehouse.ShowTotalSell();
                 break;
             case 5:
                 transform.localPosition = vector3[0];
-                SetCenter(_is750, 6);
+                SetCenter(_screenType, 6);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 warehouse.SellGuoZi(null, 0);
                 panel.m_wareHouse.SetActive(false);
                 break;
             case 6:
                 transform.localPosition = vector3[0];
-                SetCenter(_is750, 7);
+                SetCenter(_screenType, 7);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 70);
                 warehouse.m_SellSingle_Window[0].active = false;
                 warehouse.SellWindow(null, 0);
@@ -277,7 +277,7 @@ public class PersonYinDao : MonoBehaviour
                 break;
             case 7:
                 transform.localPosition = vector3[0];
-                SetCenter(_is750, 8);
+                SetCenter(_screenType, 8);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 panel.m_NewPersonMoney.active = true;
                 break;
@@ -292,20 +292,20 @@ public class PersonYinDao : MonoBehaviour
         RecordJson.Instance.SaveToLocal();
 
     }
-    public void SetCenter(int is750, int i)
+    public void SetCenter(int screenType, int i)
     {
-        if (is750 == 0)
+        if (screenType == 0)
         {
             gameObject.GetComponent<UnityEngine.UI.Image>().material.SetVector("_Center", YinDaovector4_750[i]);
         }
 
-        else if (is750 == 1)
+        else if (screenType == 1)
         {
             gameObject.GetComponent<UnityEngine.UI.Image>().material.SetVector("_Center", YinDaovector4_2340[i]);
         }
-        else if (is750 == 2)
+        else if (screenType == 2)
         {
-            gameObject.GetComponent<UnityEngine.UI.Image>().material.SetVector("_Center", YinDaoGamwevector4_Band[i]);
+            gameObject.GetComponent<UnityEngine.UI.Image>().material.SetVector("_Center", YinDaoGamevector4_Band[i]);
         }
     }
 

@@ -63,59 +63,59 @@ public class ReceiveNetData : MonoBehaviour
     }
     public void Client_Dynamic(string netPath, string readPath, int id)
     {
-        JObject jsonMassage = new JObject();
+        JObject jsonMessage = new JObject();
         int _timestamp = timestamp;
         string _user_info_id = DataManager.user_info_id;
         string _randomstr = getRandomString();
         JObject _jsoncontent = new JObject();
-        string shitJson = "";
-        shitJson = "app_id" + appId + "user_info_id" + _user_info_id;
-        string _sign = decodeHeader(_jsoncontent, shitJson, _randomstr, timestamp.ToString());
-        jsonMassage.Add("timestamp", _timestamp);
-        jsonMassage.Add("_sign", _sign);
+        string jsonSort = "";
+        jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
+        string _sign = decodeHeader(_jsoncontent, jsonSort, _randomstr, timestamp.ToString());
+        jsonMessage.Add("timestamp", _timestamp);
+        jsonMessage.Add("_sign", _sign);
         _jsoncontent.Add("app_id", appId);
         _jsoncontent.Add("user_info_id", _user_info_id);
-        jsonMassage.Add("content", _jsoncontent);
-        jsonMassage.Add("random_str", _randomstr);
-        byte[] tempBytes = Encoding.UTF8.GetBytes(jsonMassage.ToString());
+        jsonMessage.Add("content", _jsoncontent);
+        jsonMessage.Add("random_str", _randomstr);
+        byte[] tempBytes = Encoding.UTF8.GetBytes(jsonMessage.ToString());
         StartCoroutine(_POST(netPath, tempBytes, readPath, id));
     }
     public void Client_BaiFang(string netPath, string readPath, int id)
     {
-        JObject jsonMassage = new JObject();
+        JObject jsonMessage = new JObject();
         int _timestamp = timestamp;
         string _user_info_id = DataManager.user_info_id;
         string _randomstr = getRandomString();
         JObject _jsoncontent = new JObject();
-        string shitJson = "";
-        shitJson = "app_id" + appId + "user_info_id" + _user_info_id;
-        string _sign = decodeHeader(_jsoncontent, shitJson, _randomstr, timestamp.ToString());
-        jsonMassage.Add("timestamp", _timestamp);
-        jsonMassage.Add("_sign", _sign);
+        string jsonSort = "";
+        jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
+        string _sign = decodeHeader(_jsoncontent, jsonSort, _randomstr, timestamp.ToString());
+        jsonMessage.Add("timestamp", _timestamp);
+        jsonMessage.Add("_sign", _sign);
         _jsoncontent.Add("app_id", appId);
         _jsoncontent.Add("user_info_id", _user_info_id);
-        jsonMassage.Add("content", _jsoncontent);
-        jsonMassage.Add("random_str", _randomstr);
-        byte[] tempBytes = Encoding.UTF8.GetBytes(jsonMassage.ToString());
+        jsonMessage.Add("content", _jsoncontent);
+        jsonMessage.Add("random_str", _randomstr);
+        byte[] tempBytes = Encoding.UTF8.GetBytes(jsonMessage.ToString());
         StartCoroutine(_POST(netPath, tempBytes, readPath, id));
     }
     public void Client(string netPath, string readPath, int id)
     {
-        JObject jsonMassage = new JObject();
+        JObject jsonMessage = new JObject();
         int _timestamp = timestamp;
         string _randomstr = getRandomString();
         string _user_info_id = DataManager.user_info_id;
         JObject _jsoncontent = new JObject();
-        string shitJson = "";
-        shitJson = "app_id" + appId + "user_info_id" + _user_info_id;
-        string _sign = decodeHeader(_jsoncontent, shitJson, _randomstr, timestamp.ToString());
-        jsonMassage.Add("timestamp", _timestamp);
-        jsonMassage.Add("_sign", _sign);
+        string jsonSort = "";
+        jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
+        string _sign = decodeHeader(_jsoncontent, jsonSort, _randomstr, timestamp.ToString());
+        jsonMessage.Add("timestamp", _timestamp);
+        jsonMessage.Add("_sign", _sign);
         _jsoncontent.Add("app_id", appId);
         _jsoncontent.Add("user_info_id", _user_info_id);
-        jsonMassage.Add("content", _jsoncontent);
-        jsonMassage.Add("random_str", _randomstr);
-        byte[] tempBytes = Encoding.UTF8.GetBytes(jsonMassage.ToString());
+        jsonMessage.Add("content", _jsoncontent);
+        jsonMessage.Add("random_str", _randomstr);
+        byte[] tempBytes = Encoding.UTF8.GetBytes(jsonMessage.ToString());
         StartCoroutine(_POST(netPath, tempBytes, readPath, id));
     }
 

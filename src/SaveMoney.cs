@@ -35,9 +35,9 @@ public class SaveMoney : MonoBehaviour {
 		RedBag.active = true;
 		Vector3 redBagPos = RedBag.transform.position;
 		RedBag.transform.DOMove (RedBag_end.transform.position, 1).OnComplete (() => RedBag.transform.position = redBagPos);
-		StartCoroutine (ee());
+		StartCoroutine (IRedBagFly());
 	}
-	public IEnumerator ee(){
+	public IEnumerator IRedBagFly(){
 		yield return new WaitForSeconds (1f);
 		DataManager.TotalRedBag += DataManager.saveMoney;
 		DataManager.saveMoney = 0;

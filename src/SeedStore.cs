@@ -225,12 +225,12 @@ public class SeedStore : MonoBehaviour
 
 
     //合成果树
-    public float treeGggg()
+    public float GrowTree()
     {
         growthtree.m_growthSlider.gameObject.SetActive(true);
         return growthtree.CalculateGrowthNum(seedAttributes[listSeed[treeId]].ProgressBar);
     }
-    public float treeGgggYinDao()
+    public float GrowTreeYinDao()
     {
         growthtree.m_growthSlider.gameObject.SetActive(true);
         return growthtree.CalculateGrowthNumYinDao(seedAttributes[listSeed[treeId]].ProgressBar);
@@ -249,7 +249,7 @@ public class SeedStore : MonoBehaviour
                     DataManager.TotalGlod = DataManager.TotalGlod - double.Parse(seedAttributes[listSeed[i]].BuyPrice);
                     isHavaTree = true;
                     DataManager.isPlant[i] = -1;
-                    LockButActon(i, 2);
+                    LockButAction(i, 2);
                     TreePic(i, j);
                     TextMove(1);
                     panel.m_seedStore.active = false;
@@ -271,7 +271,7 @@ public class SeedStore : MonoBehaviour
                     DataManager.TotalRedBag = DataManager.TotalRedBag - double.Parse(seedAttributes[listSeed[i]].BuyPrice);
                     isHavaTree = true;
                     DataManager.isPlant[i] = -1;
-                    LockButActon(i, 2);
+                    LockButAction(i, 2);
                     TreePic(i, j);
                     TextMove(1);
                     panel.m_seedStore.active = false;
@@ -401,7 +401,7 @@ public class SeedStore : MonoBehaviour
     }
 
     //按钮切换
-    public void LockButActon(int i,int j)
+    public void LockButAction(int i,int j)
     {
         Debug.Log("按钮切换");
         switch (j)
@@ -586,15 +586,15 @@ public class SeedStore : MonoBehaviour
     {
         if (i < showTipStr.Count)
         {
-            var ship = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
-            ship.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
-            ship.gameObject.SetActive(true);
-            ship.GetComponent<Text>().text = showTipStr[i];
-            ship.transform.localPosition = vStartPos;
+            var tip = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
+            tip.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
+            tip.gameObject.SetActive(true);
+            tip.GetComponent<Text>().text = showTipStr[i];
+            tip.transform.localPosition = vStartPos;
           
-            ship.GetComponent<Text>().DOFade(0f, 1f);
-            ship.transform.DOLocalMove(vEndPos, 1f).SetEase(Ease.InFlash).OnComplete(() => {
-                Destroy(ship);
+            tip.GetComponent<Text>().DOFade(0f, 1f);
+            tip.transform.DOLocalMove(vEndPos, 1f).SetEase(Ease.InFlash).OnComplete(() => {
+                Destroy(tip);
             });
         }
         else
@@ -609,15 +609,15 @@ public class SeedStore : MonoBehaviour
     /// <param name="str"></param>
     public void TextMove(string str)
     {
-        var ship = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
-        ship.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
-        ship.gameObject.SetActive(true);
-        ship.GetComponent<Text>().text = str;
-        ship.transform.localPosition = vStartPos;
+        var tip = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
+        tip.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
+        tip.gameObject.SetActive(true);
+        tip.GetComponent<Text>().text = str;
+        tip.transform.localPosition = vStartPos;
 
-        ship.GetComponent<Text>().DOFade(0f, 1f);
-        ship.transform.DOLocalMove(vEndPos, 1f).SetEase(Ease.InFlash).OnComplete(() => {
-            Destroy(ship);
+        tip.GetComponent<Text>().DOFade(0f, 1f);
+        tip.transform.DOLocalMove(vEndPos, 1f).SetEase(Ease.InFlash).OnComplete(() => {
+            Destroy(tip);
         });
     }
 
@@ -627,15 +627,15 @@ public class SeedStore : MonoBehaviour
     /// <param name="str"></param>
     public void TextMove(string str,Vector3 start ,Vector3 end)
     {
-        var ship = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
-        ship.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
-        ship.gameObject.SetActive(true);
-        ship.GetComponent<Text>().text = str;
-        ship.transform.localPosition = start;
+        var tip = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
+        tip.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
+        tip.gameObject.SetActive(true);
+        tip.GetComponent<Text>().text = str;
+        tip.transform.localPosition = start;
 
-        ship.GetComponent<Text>().DOFade(0f, 1f);
-        ship.transform.DOLocalMove(end, 1f).SetEase(Ease.InFlash).OnComplete(() => {
-            Destroy(ship);
+        tip.GetComponent<Text>().DOFade(0f, 1f);
+        tip.transform.DOLocalMove(end, 1f).SetEase(Ease.InFlash).OnComplete(() => {
+            Destroy(tip);
         });
     }
 

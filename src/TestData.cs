@@ -19,16 +19,16 @@ public class Root1
 
 public partial class TestData : MonoBehaviour
 {
-    string josn;
+    string formPath;
     public void Awake()
     {
-        josn = Application.dataPath +"/json/form.json";
+        formPath = Application.dataPath +"/json/form.json";
 
     }
     // Start is called before the first frame update
     public void Start()
     {
-        Post(generalPath, josn, null);
+        Post(generalPath, formPath, null);
     }
     #region IO流和文件互相转换
 

@@ -241,48 +241,48 @@ public class WareHouse : MonoBehaviour
     {
         // Ends as the last non-empty kind index; it is read only when exactly one kind is
         // non-empty, so it is that kind.
-        int Onlyone = 0;
+        int onlyKind = 0;
 
-        int type1num = 0;//只出售种类数量
-        // titype1 and titype2 run in parallel: entry k holds the count and the kind index of the
+        int kindCount = 0;//只出售种类数量
+        // fruitCounts and fruitIds run in parallel: entry k holds the count and the kind index of the
         // k-th non-empty kind.
-        List<int> titype1 = new List<int>();//每个果实数量
-        List<int> titype2 = new List<int>();//果实编号
+        List<int> fruitCounts = new List<int>();//每个果实数量
+        List<int> fruitIds = new List<int>();//果实编号
         for (int i=0;i< DataManager._GuoShiNum.Count;i++)
         {
             if (DataManager._GuoShiNum[i] != 0)
             {
-                Onlyone = i;
-                type1num += 1;
-                titype1.Add(DataManager._GuoShiNum[i]);
-                titype2.Add(i);
+                onlyKind = i;
+                kindCount += 1;
+                fruitCounts.Add(DataManager._GuoShiNum[i]);
+                fruitIds.Add(i);
             }
 
         }
-        if (type1num != 0)
+        if (kindCount != 0)
         {
-            if (type1num == 1)//出售一种果实
+            if (kindCount == 1)//出售一种果实
             {
 
-                m_SellSingle_Window[Onlyone].active = true;
-                m_SellSingle_Window[Onlyone].transform.Find("fruitImageSale/allsell/appNum").GetComponent<Text>().text = DataManager._GuoShiNum[Onlyone].ToString();
+                m_SellSingle_Window[onlyKind].active = true;
+                m_SellSingle_Window[onlyKind].transform.Find("fruitImageSale/allsell/appNum").GetComponent<Text>().text = DataManager._GuoShiNum[onlyKind].ToString();
             }
-            else if (type1num > 1)//出售种类多余1
+            else if (kindCount > 1)//出售种类多余1
             {
                 // Old rows are removed first so reopening the window does not stack them.
                 ClearPrefab();
                 m_SellAll_Window.active = true;
-                Debug.Log("ffff::" + type1num);
-                for (int i = 0; i < type1num; i++)
+                Debug.Log("ffff::" + kindCount);
+                for (int i = 0; i < kindCount; i++)
                 {
                     // Each row comes from the Resources prefab Sell/singAppleNum; the texture
                     // lookup throws KeyNotFoundException if _DicTree lacks the kind's index
                     // string.
                     GameObject singleApple = Instantiate(Resources.Load<GameObject>("Sell/singAppleNum"), m_SingleApplePar.transform);
                     Debug.Log("果实展示1");
-                    singleApple.transform.FindChild("Text").GetComponent<Text>().text = titype1[i].ToString();
+                    singleApple.transform.FindChild("Text").GetComponent<Text>().text = fruitCounts[i].ToString();
                     Debug.Log("果实展示2");
-                    singleApple.transform.GetComponent<RawImage>().texture = _DicTree[titype2[i].ToString()];
+                    singleApple.transform.GetComponent<RawImage>().texture = _DicTree[fruitIds[i].ToString()];
                     Debug.Log("果实展示3");
                 }
             }

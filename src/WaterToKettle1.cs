@@ -33,15 +33,15 @@ public class WaterToKettle1 : MonoBehaviour
         if (DataManager.recordStealTimes > 0)
         {
             isEnter = true;
-            StartCoroutine(ee());
+            StartCoroutine(IStealWater());
             NorroBexCallback.Instance.eventRidPost("100504", 1);
         }
         else
         {
-            ChangeScene.Instance.ShitWindow();
+            ChangeScene.Instance.ShowStealWindow();
         }
     }
-    public IEnumerator ee()
+    public IEnumerator IStealWater()
     {
         DataManager.recordStealTimes -= 1;
         transform.gameObject.transform.DOMove(m_Target1.transform.position, 0.6f);

@@ -8,7 +8,7 @@ public class fruitMove : MonoBehaviour
 {
     public GameObject m_Target;
     public GameObject m_Target1;
-    ChangeScene chengescene;
+    ChangeScene changeScene;
     public GameObject[] m_MainFruits;
     public GameObject[] m_SecondFruits;
     List<Vector3> recordMain = new List<Vector3>();
@@ -20,7 +20,7 @@ public class fruitMove : MonoBehaviour
 
         m_Target = GameObject.Find("warehouseBtn");
         m_Target1 = GameObject.Find("Home");
-        chengescene = GameObject.Find("ChangeScene").GetComponent<ChangeScene>();
+        changeScene = GameObject.Find("ChangeScene").GetComponent<ChangeScene>();
         Instance = this;
         for (int i = 0; i < m_MainFruits.Length; i++)
         {
@@ -53,41 +53,41 @@ public class fruitMove : MonoBehaviour
 
         }
     }
-    public void fruitAction(GameObject[] orical, GameObject target, List<Vector3> list, int jj)
+    public void fruitAction(GameObject[] fruits, GameObject target, List<Vector3> list, int treeType)
     {
 
-        int beginPosition = new System.Random().Next(1, orical.Length);
-        if (jj == 1)
+        int beginPosition = new System.Random().Next(1, fruits.Length);
+        if (treeType == 1)
         {
             if (DataManager.recordStealTimes > 0)
             {
                 DataManager.recordStealTimes--;
                 for (int i = 0; i < beginPosition; i++)
                 {
-                    orical[i].SetActive(true);
-                    orical[i].transform.DOMove(target.transform.position, 0.6f);
+                    fruits[i].SetActive(true);
+                    fruits[i].transform.DOMove(target.transform.position, 0.6f);
                 }
             }
         }
         else
         {
-            for (int i = 0; i < orical.Length; i++)
+            for (int i = 0; i < fruits.Length; i++)
             {
-                orical[i].SetActive(true);
-                orical[i].transform.DOMove(target.transform.position, 0.6f);
+                fruits[i].SetActive(true);
+                fruits[i].transform.DOMove(target.transform.position, 0.6f);
             }
             if(!DataManager.IsOverYinDao)
-                chengescene.ProduceGuoZi(chengescene.GteFruitID);
+                changeScene.ProduceGuoZi(changeScene.GteFruitID);
         }
 
-        StartCoroutine(ee(target, orical, jj));
+        StartCoroutine(IResetFruits(target, fruits, treeType));
 
 
     }
-    public IEnumerator ee(GameObject target, GameObject[] orical, int jj)
+    public IEnumerator IResetFruits(GameObject target, GameObject[] fruits, int treeType)
     {
         yield return new WaitForSeconds(0.6f);
-        if (jj == 1)
+        if (treeType == 1)
         {
             for (int i = 0; i < m_SecondFruits.Length; i++)
             {
@@ -95,7 +95,7 @@ public class fruitMove : MonoBehaviour
                 m_SecondFruits[i].gameObject.SetActive(false);
             }
         }
-        else if (jj == 0)
+        else if (treeType == 0)
         {
             for (int i = 0; i < m_MainFruits.Length; i++)
             {
