@@ -166,7 +166,7 @@ public class ChangeScene : MonoBehaviour
 			isCanSteal = false;
 			Debug.Log ("五果树无果实");
 			fruitsNum = 0;
-			m_TreeImage.GetComponent<RawImage> ().enabled = false;
+			m_TreeImage.enabled = false;
 			Debug.Log ("果树隐藏");
 			int childEnemyNum = R.Next(0,5);
 			for (int i = 0; i < childEnemyNum; i++) {

@@ -209,14 +209,12 @@ public class EnemyDynamic : MonoBehaviour
     /// </summary>
     public void ILoadDynamic(int random, double waterNum, int fruitsNum, int fruitId)
     {
-        string s = waterNum.ToString();
-        int _random = random;
-        m_dynamicSon[_random].active = true;
+        m_dynamicSon[random].active = true;
 
-        m_dynamicSon[_random].transform.Find("dyNickName").GetComponent<Text>().text =jsonChange.list.TenRobot[_random].nickname ;
-        m_dynamicSon[_random].transform.Find("level/Text").GetComponent<Text>().text = jsonChange.list.TenRobot[_random].level;
-        choiceStealWater(m_dynamicSon[_random].transform.Find("seedsMoney").GetComponent<Text>(), waterNum, fruitsNum);
-        StartCoroutine(LoadImage(m_dynamicSon[_random], _random));
+        m_dynamicSon[random].transform.Find("dyNickName").GetComponent<Text>().text =jsonChange.list.TenRobot[random].nickname ;
+        m_dynamicSon[random].transform.Find("level/Text").GetComponent<Text>().text = jsonChange.list.TenRobot[random].level;
+        choiceStealWater(m_dynamicSon[random].transform.Find("seedsMoney").GetComponent<Text>(), waterNum, fruitsNum);
+        StartCoroutine(LoadImage(m_dynamicSon[random], random));
 
         RecordJson.Instance.SaveToLocal();
     }

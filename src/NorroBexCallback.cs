@@ -249,14 +249,14 @@ public class NorroBexCallback : MonoBehaviour
             {
                 // Claiming only starts the video; the money is granted in handleVideoLoc when
                 // reward_close returns with location timeReward.
-                eventRidPost("100602", 1l);
+                eventRidPost("100602", 1L);
                 playNowRewardVideo(false, "timeReward");
                 //领取4
                 Debug.Log("领取4");
             }
             else
             {
-                eventRidPost("100601", 1l);
+                eventRidPost("100601", 1L);
                 controlPanel.m_timeReward.transform.Find("Text").GetComponent<Text>().text = "预约成功";
                 controlPanel.m_timeReward.enabled = false;
                 controlPanel.m_timeReward.transform.Find("Image").gameObject.active = false;
@@ -448,7 +448,7 @@ public class NorroBexCallback : MonoBehaviour
         // nickname.
         yield return www;
         // 图片获取到后放在Image组件上
-        controlPanel.m_UserHead.texture = www.texture as Texture;
+        controlPanel.m_UserHead.texture = www.texture;
     }
     public string getUserInfo()
     {

@@ -244,10 +244,10 @@ public class PersonYinDao : MonoBehaviour
                 {
                     SetCenter(_screenType, 4);
                     gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
-                    Debug.Log("关闭果树" + seedstore.Tree.GetComponent<UnityEngine.UI.RawImage>().enabled);
+                    Debug.Log("关闭果树" + seedstore.Tree.enabled);
                 }
                 growthtree.m_growthSlider.gameObject.SetActive(false);
-                seedstore.Tree.GetComponent<UnityEngine.UI.RawImage>().enabled=false;
+                seedstore.Tree.enabled=false;
                 DataManager.treeSlider = 0;
                 growthtree.m_growthSlider.gameObject.SetActive(false);
                 break;
@@ -312,7 +312,7 @@ public class PersonYinDao : MonoBehaviour
     public void closeTree()
     {
         growthtree.m_growthSlider.gameObject.SetActive(false);
-        seedstore.Tree.GetComponent<UnityEngine.UI.RawImage>().enabled = false;
+        seedstore.Tree.enabled = false;
         DataManager._isHavaTree = false;
         DataManager.getTree = false;
         DataManager.treeId = -1;

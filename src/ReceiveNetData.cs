@@ -64,14 +64,12 @@ public class ReceiveNetData : MonoBehaviour
     public void Client_Dynamic(string netPath, string readPath, int id)
     {
         JObject jsonMessage = new JObject();
-        int _timestamp = timestamp;
         string _user_info_id = DataManager.user_info_id;
         string _randomstr = getRandomString();
         JObject _jsoncontent = new JObject();
-        string jsonSort = "";
-        jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
+        string jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
         string _sign = decodeHeader(_jsoncontent, jsonSort, _randomstr, timestamp.ToString());
-        jsonMessage.Add("timestamp", _timestamp);
+        jsonMessage.Add("timestamp", timestamp);
         jsonMessage.Add("_sign", _sign);
         _jsoncontent.Add("app_id", appId);
         _jsoncontent.Add("user_info_id", _user_info_id);
@@ -83,14 +81,12 @@ public class ReceiveNetData : MonoBehaviour
     public void Client_BaiFang(string netPath, string readPath, int id)
     {
         JObject jsonMessage = new JObject();
-        int _timestamp = timestamp;
         string _user_info_id = DataManager.user_info_id;
         string _randomstr = getRandomString();
         JObject _jsoncontent = new JObject();
-        string jsonSort = "";
-        jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
+        string jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
         string _sign = decodeHeader(_jsoncontent, jsonSort, _randomstr, timestamp.ToString());
-        jsonMessage.Add("timestamp", _timestamp);
+        jsonMessage.Add("timestamp", timestamp);
         jsonMessage.Add("_sign", _sign);
         _jsoncontent.Add("app_id", appId);
         _jsoncontent.Add("user_info_id", _user_info_id);
@@ -102,14 +98,12 @@ public class ReceiveNetData : MonoBehaviour
     public void Client(string netPath, string readPath, int id)
     {
         JObject jsonMessage = new JObject();
-        int _timestamp = timestamp;
         string _randomstr = getRandomString();
         string _user_info_id = DataManager.user_info_id;
         JObject _jsoncontent = new JObject();
-        string jsonSort = "";
-        jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
+        string jsonSort = "app_id" + appId + "user_info_id" + _user_info_id;
         string _sign = decodeHeader(_jsoncontent, jsonSort, _randomstr, timestamp.ToString());
-        jsonMessage.Add("timestamp", _timestamp);
+        jsonMessage.Add("timestamp", timestamp);
         jsonMessage.Add("_sign", _sign);
         _jsoncontent.Add("app_id", appId);
         _jsoncontent.Add("user_info_id", _user_info_id);
@@ -131,8 +125,8 @@ public class ReceiveNetData : MonoBehaviour
 
         for (int i = 0; i < 24; i++)
         {
-            int test = randomBytes[i] % word.Length;
-            wordArray.Append(word[test]);
+            int index = randomBytes[i] % word.Length;
+            wordArray.Append(word[index]);
         }
 
         return wordArray.ToString();
@@ -309,11 +303,10 @@ public class ReceiveNetData : MonoBehaviour
     /// </summary>  
     private static string UserMd5(string str)
     {
-        string cl = str;
         StringBuilder pwd = new StringBuilder();
         MD5 md5 = System.Security.Cryptography.MD5.Create();//实例化一个md5对像
                                                             // 加密后是一个字节类型的数组，这里要注意编码UTF8/Unicode等的选择　
-        byte[] s = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(cl));
+        byte[] s = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(str));
         for (int i = 0; i < s.Length; i++)
         {
             // 将得到的字符串使用十六进制类型格式。格式后的字符是小写的字母，如果使用大写（X）则格式后的字符是大写字符 

@@ -170,7 +170,7 @@ public class RecordJson : MonoBehaviour
                 DataManager.treeIdPic = -1;
                 DataManager.treeSlider = 0;
 
-                DataManager.timeRewardMoney = (jsonChange.list.Appointment);
+                DataManager.timeRewardMoney = jsonChange.list.Appointment;
 
                 DataManager.recordTime = GetTimeStamp(DateTime.Now);
                 DataManager.dateDay = DateTime.Now.ToShortDateString();
@@ -287,7 +287,7 @@ public class RecordJson : MonoBehaviour
             }
             DataManager.timeRewardFlag = int.Parse(data["timeRewardFlag"].ToString());
                 DataManager.timeRewardDays = int.Parse(data["timeRewardDays"].ToString());
-                DataManager.timeRewardMoney = (jsonChange.list.Appointment);
+                DataManager.timeRewardMoney = jsonChange.list.Appointment;
 
                 DataManager.rewardTotalMoney = double.Parse(data["rewardTotalMoney"].ToString());
 
@@ -336,10 +336,10 @@ public class RecordJson : MonoBehaviour
             {
                 if (DataManager.treeId != -1)
                 {
-                    float m_i = float.Parse(DataManager.treeSlider.ToString());
+                    float growth = (float)DataManager.treeSlider;
                     growthTree.m_growthSlider.gameObject.SetActive(true);
-                    growthTree.CalculateGrowthNum(m_i);
-                    growthTree.shitGrowthNum = m_i;
+                    growthTree.CalculateGrowthNum(growth);
+                    growthTree.shitGrowthNum = growth;
                     seedstore.TreePic(DataManager.treeId, DataManager.treeIdPic);
                     //判断是否成熟
                     if (DataManager.treeSlider > 99)
@@ -351,13 +351,13 @@ public class RecordJson : MonoBehaviour
             }
             else
             {
-                seedstore.Tree.gameObject.GetComponent<RawImage>().enabled = false;
+                seedstore.Tree.enabled = false;
             }
 
 
             //拿取滑动条的值
             Debug.Log(DataManager.UserSlider.ToString());
-            controlPanel.m_UserSlider.value = float.Parse(DataManager.UserSlider.ToString());
+            controlPanel.m_UserSlider.value = (float)DataManager.UserSlider;
             Debug.Log("json 引导2");
             if (controlPanel.m_OpenProto_bool)
             {

@@ -493,7 +493,7 @@ public class SeedStore : MonoBehaviour
     //果树选择
     public void TreePic(int i, int j)
     {
-        Tree.GetComponent<RawImage>().enabled = true;
+        Tree.enabled = true;
         DataManager.treeId = i;
         DataManager.treeIdPic = j;
         if (i == 0)
@@ -506,7 +506,7 @@ public class SeedStore : MonoBehaviour
         }
         else if (i == 2)
         {
-            Tree.texture = _DicTree["" + (10 + j) + ""];
+            Tree.texture = _DicTree["" + (10 + j)];
         }
         else if (i == 3)
         {
@@ -516,14 +516,14 @@ public class SeedStore : MonoBehaviour
         {
             Tree.texture = _DicTree["" + (20 + j)];
         }
-        Tree.GetComponent<RawImage>().SetNativeSize();
+        Tree.SetNativeSize();
     }
 
     //初始化果树选择
     public void TreePic(int i, int j, int seedPos)
     {
         Debug.Log("种植");
-        Tree.GetComponent<RawImage>().enabled = true;
+        Tree.enabled = true;
         if (i == 0)
         {
             Tree.texture = _DicTree["" + j];
@@ -534,7 +534,7 @@ public class SeedStore : MonoBehaviour
         }
         else if (i == 2)
         {
-            Tree.texture = _DicTree["" + (10 + j) + ""];
+            Tree.texture = _DicTree["" + (10 + j)];
         }
         else if (i == 3)
         {
@@ -545,7 +545,7 @@ public class SeedStore : MonoBehaviour
             Tree.texture = _DicTree["" + (20 + j)];
         }
 
-        Tree.GetComponent<RawImage>().SetNativeSize();
+        Tree.SetNativeSize();
     }
 
     public void TreePos(int i)
@@ -555,7 +555,7 @@ public class SeedStore : MonoBehaviour
     //果树选择界面
     public void TreePic(RawImage image,int i, int j)
     {
-        image.GetComponent<RawImage>().enabled = true;
+        image.enabled = true;
         if (i == 0)
         {
             image.texture = _DicTree["" + j];
@@ -566,7 +566,7 @@ public class SeedStore : MonoBehaviour
         }
         else if (i == 2)
         {
-            image.texture = _DicTree["" + (10 + j) + ""];
+            image.texture = _DicTree["" + (10 + j)];
         }
         else if (i == 3)
         {
@@ -576,7 +576,7 @@ public class SeedStore : MonoBehaviour
         {
             image.texture = _DicTree["" + (20 + j)];
         }
-        image.GetComponent<RawImage>().SetNativeSize();
+        image.SetNativeSize();
     }
     /// <summary>
     /// 顶部飘字
@@ -587,8 +587,8 @@ public class SeedStore : MonoBehaviour
         if (i < showTipStr.Count)
         {
             var tip = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
-            tip.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
-            tip.gameObject.SetActive(true);
+            tip.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
+            tip.SetActive(true);
             tip.GetComponent<Text>().text = showTipStr[i];
             tip.transform.localPosition = vStartPos;
           
@@ -610,8 +610,8 @@ public class SeedStore : MonoBehaviour
     public void TextMove(string str)
     {
         var tip = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
-        tip.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
-        tip.gameObject.SetActive(true);
+        tip.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
+        tip.SetActive(true);
         tip.GetComponent<Text>().text = str;
         tip.transform.localPosition = vStartPos;
 
@@ -628,8 +628,8 @@ public class SeedStore : MonoBehaviour
     public void TextMove(string str,Vector3 start ,Vector3 end)
     {
         var tip = Instantiate(Resources.Load<GameObject>("Prefab/showText"), m_showTip.transform);
-        tip.transform.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
-        tip.gameObject.SetActive(true);
+        tip.GetComponent<Text>().color = new Color(255f, 255f, 255f, 255);
+        tip.SetActive(true);
         tip.GetComponent<Text>().text = str;
         tip.transform.localPosition = start;
 

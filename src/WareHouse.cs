@@ -159,18 +159,14 @@ public class WareHouse : MonoBehaviour
         CollectMoney.Instance.UpdateFruitReward(i);
         // UpdateFruitReward above runs while _GuoShiNum[i] still holds the unsold count, before
         // the reset near the end.
-        float redBag = 0;
-        float gold = 0;
         // Example: 3 fruit priced "2" red, "5" gold and exp "1.5" give redBag 6, gold 15 and 4.5
         // experience.
-        redBag = DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].SellPriceRed);
-        gold = DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].SellPriceGold);
+        float redBag = DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].SellPriceRed);
+        float gold = DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].SellPriceGold);
         double expRed = DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].exp);
         DataManager.Exp += expRed;
-        double LastRedBag=DataManager.TotalRedBag;
-        double LastGlod = DataManager.TotalGlod;
-        DataManager.TotalRedBag = redBag + LastRedBag;
-        DataManager.TotalGlod = gold + LastGlod;
+        DataManager.TotalRedBag += redBag;
+        DataManager.TotalGlod += gold;
         controlPanel.m_TotalRed.text = DataManager.TotalRedBag.ToString();
         controlPanel.m_TotalGlod.text = DataManager.TotalGlod.ToString();
         // Running totals grow by this sale, while the pending totals set in ShowTotalSell shrink
@@ -308,10 +304,8 @@ public class WareHouse : MonoBehaviour
             TotalRedBag += DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].SellPriceRed);
             TotalGold += DataManager._GuoShiNum[i] * float.Parse(jsonChange.list.Seed_Shop[i].SellPriceGold);
         }
-        double LastRedBag = DataManager.TotalRedBag;
-        double LastGlod = DataManager.TotalGlod;
-        DataManager.TotalRedBag = TotalRedBag + LastRedBag;
-        DataManager.TotalGlod = TotalGold + LastGlod;
+        DataManager.TotalRedBag += TotalRedBag;
+        DataManager.TotalGlod += TotalGold;
         controlPanel.m_TotalRed.text = DataManager.TotalRedBag.ToString();
         controlPanel.m_TotalGlod.text = DataManager.TotalGlod.ToString();
         double expRedBag = 0;
@@ -369,7 +363,7 @@ public class WareHouse : MonoBehaviour
         {
             // Copies each count to its sellNum label; needs _GuoShiNum to have at least
             // m_GuoShi.Length entries.
-            m_GuoShi[i].transform.Find("sellNum").transform.GetComponent<Text>().text = DataManager._GuoShiNum[i].ToString();
+            m_GuoShi[i].transform.Find("sellNum").GetComponent<Text>().text = DataManager._GuoShiNum[i].ToString();
         }
     }
     public void GetExp()

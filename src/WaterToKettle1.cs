@@ -44,19 +44,19 @@ public class WaterToKettle1 : MonoBehaviour
     public IEnumerator IStealWater()
     {
         DataManager.recordStealTimes -= 1;
-        transform.gameObject.transform.DOMove(m_Target1.transform.position, 0.6f);
+        transform.DOMove(m_Target1.transform.position, 0.6f);
         yield return new WaitForSeconds(0.6f);
         if (DataManager.Steal_two > 0)
         {
-            DataManager.TotalWater += float.Parse(transform.gameObject.transform.Find("Text").GetComponent<Text>().text) * 2;
+            DataManager.TotalWater += float.Parse(transform.Find("Text").GetComponent<Text>().text) * 2;
             DataManager.Steal_two -= 1;
         }
         else
         {
-            DataManager.TotalWater += float.Parse(transform.gameObject.transform.Find("Text").GetComponent<Text>().text);
+            DataManager.TotalWater += float.Parse(transform.Find("Text").GetComponent<Text>().text);
         }
 
-        transform.gameObject.active = false;
+        gameObject.active = false;
         RecordJson.Instance.SaveToLocal();
         StopAllCoroutines();
     }

@@ -98,10 +98,8 @@ public class jsonChange : MonoBehaviour
             list.General = g;
         }
         //splitString
-        string WaterNum = list.General.WaterNum.ToString();
-        string saveMoney = list.General.PiggyBank.ToString();
-        SplitString(WaterNum, out WaterNum_min, out WaterNum_max);
-        SplitString(saveMoney, out saveMoney_min, out saveMoney_max);
+        SplitString(list.General.WaterNum, out WaterNum_min, out WaterNum_max);
+        SplitString(list.General.PiggyBank, out saveMoney_min, out saveMoney_max);
 
         //seed_shop
         for (int i = 0; i < data["data"]["list"]["Seed_Shop"].Count; i++)
@@ -208,7 +206,7 @@ public class jsonChange : MonoBehaviour
             robot.level = data["data"]["level"].ToString();
             robot.nickname = data["data"]["nickname"].ToString();
             robot.heat_img = data["data"]["heat_img"].ToString();
-            list.robot = (robot);
+            list.robot = robot;
         }
         
     }
