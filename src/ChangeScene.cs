@@ -133,7 +133,7 @@ public class ChangeScene : MonoBehaviour
 		Debug.Log("当前全部果实" + fruitsNum + "偷取果实" + stealNum);
 		if (stealNum <= fruitsNum && stealNum > 0) {
 			fruitsNum -= stealNum;
-			NorroBexCallback.Instance.eventRidPost ("100503", 1);
+			NorroBexCallback.Instance.eventRidPost (DetailId.m_100503, 1);
 			if (DataManager.Steal_two > 0) {
 				DataManager.Steal_two -= 1;
 				int val = int.Parse (jsonChange.list.General.FruitProportion) % 100;

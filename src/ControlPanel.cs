@@ -295,7 +295,7 @@ public class ControlPanel : MonoBehaviour
         {
             //限时奖励
             case 1:
-                NorroBexCallback.Instance.eventRidPost("1006", 1L);
+                NorroBexCallback.Instance.eventRidPost(SeedStoreId.m_1006, 1L);
                 m_LimitedTimeReward.SetActive(true);
                 break;
             //道具盒子
@@ -332,7 +332,7 @@ public class ControlPanel : MonoBehaviour
                 break;
             //提现
             case 5:
-                NorroBexCallback.Instance.eventRidPost("1011", 1L);
+                NorroBexCallback.Instance.eventRidPost(SeedStoreId.m_1011, 1L);
                 NorroBexCallback.Instance.flushWithDrawUI(2);    //刷新提现界面
                 NorroBexCallback.Instance.showRPMoney();         //查询钱
                 m_withDraw.SetActive(true);
@@ -346,12 +346,12 @@ public class ControlPanel : MonoBehaviour
                 break;
             //收取红包
             case 7:
-                NorroBexCallback.Instance.eventRidPost("100603", 1L);
+                NorroBexCallback.Instance.eventRidPost(DetailId.m_100603, 1L);
                 m_collectMoney.SetActive(true);
                 break;
             //动态
             case 8:
-                NorroBexCallback.Instance.eventRidPost("1005", 1L);
+                NorroBexCallback.Instance.eventRidPost(SeedStoreId.m_1005, 1L);
                 m_dynamic.SetActive(true);
                 if (isAutoPer)
                 {
@@ -361,7 +361,7 @@ public class ControlPanel : MonoBehaviour
                 break;
             //仓库
             case 9:
-                NorroBexCallback.Instance.eventRidPost("1003", 1L);
+                NorroBexCallback.Instance.eventRidPost(SeedStoreId.m_1003, 1L);
                 m_wareHouse.SetActive(true);
                 wareHouse.SetFruitsNum();
                 wareHouse.ShowTotalSell();
@@ -375,7 +375,7 @@ public class ControlPanel : MonoBehaviour
             case 11:
                 m_seedStore.SetActive(true);
                 seedstore.ResetSeedBut();
-                NorroBexCallback.Instance.eventRidPost("1002", 1L);
+                NorroBexCallback.Instance.eventRidPost(SeedStoreId.m_1002, 1L);
                 break;
             case 12:
                 m_seedStoreSingle.SetActive(true);

@@ -306,16 +306,16 @@ public class EnemyDynamic : MonoBehaviour
         switch (i)
         {
             case 0:
-                NorroBexCallback.Instance.eventRidPost("100501", 1);
+                NorroBexCallback.Instance.eventRidPost(DetailId.m_100501, 1);
                 break;
             case 1:
-                NorroBexCallback.Instance.eventRidPost("100502", 1);
+                NorroBexCallback.Instance.eventRidPost(DetailId.m_100502, 1);
                 break;
             case 2:
-                NorroBexCallback.Instance.eventRidPost("100503", 1);
+                NorroBexCallback.Instance.eventRidPost(DetailId.m_100503, 1);
                 break;
             case 3:
-                NorroBexCallback.Instance.eventRidPost("100504", 1);
+                NorroBexCallback.Instance.eventRidPost(DetailId.m_100504, 1);
                 break;
         }
     }

@@ -249,14 +249,14 @@ public class NorroBexCallback : MonoBehaviour
             {
                 // Claiming only starts the video; the money is granted in handleVideoLoc when
                 // reward_close returns with location timeReward.
-                eventRidPost("100602", 1L);
+                eventRidPost(DetailId.m_100602, 1L);
                 playNowRewardVideo(false, "timeReward");
                 //领取4
                 Debug.Log("领取4");
             }
             else
             {
-                eventRidPost("100601", 1L);
+                eventRidPost(DetailId.m_100601, 1L);
                 controlPanel.m_timeReward.transform.Find("Text").GetComponent<Text>().text = "预约成功";
                 controlPanel.m_timeReward.enabled = false;
                 controlPanel.m_timeReward.transform.Find("Image").gameObject.active = false;

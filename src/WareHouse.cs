@@ -64,7 +64,7 @@ public class WareHouse : MonoBehaviour
         // throws.
         seedStore = GameObject.Find("SeedStore").GetComponent<SeedStore>();
         controlPanel = GameObject.Find("Panel").GetComponent<ControlPanel>();
-        seedStore.ResoAll("Texture/GuoShi", _DicTree);
+        seedStore.ResoAll(NetInterface.fruits, _DicTree);
 
     }
     void OnEnable()

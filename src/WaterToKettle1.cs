@@ -34,7 +34,7 @@ public class WaterToKettle1 : MonoBehaviour
         {
             isEnter = true;
             StartCoroutine(IStealWater());
-            NorroBexCallback.Instance.eventRidPost("100504", 1);
+            NorroBexCallback.Instance.eventRidPost(DetailId.m_100504, 1);
         }
         else
         {
