@@ -11,7 +11,7 @@ public class PersonYinDao : MonoBehaviour
     private fruitMove fruits;
 
     public static PersonYinDao Instance;
-    List<Vector3> vector3;
+    List<Vector3> pagePositions;
     List<Vector4> YinDaovector4_750 = new List<Vector4>()
         {
             new Vector4(-102f,-587f,0,0),
@@ -98,7 +98,7 @@ public class PersonYinDao : MonoBehaviour
         warehouse = GameObject.Find("WareHouse").GetComponent<WareHouse>();
         growthtree = GameObject.Find("treeGrowth").GetComponent<growthTree>();
         fruits = GameObject.Find("fruitMove").GetComponent<fruitMove>();
-        vector3 = new List<Vector3>()
+        pagePositions = new List<Vector3>()
         {
             new Vector3(0,0,0),
             new Vector3(0,3000,0)
@@ -114,18 +114,18 @@ public class PersonYinDao : MonoBehaviour
         UIEventListener.Get(m_YinDao[8], 8).onIntClick += ChangeYinDao;
         width = Screen.width;
         height = Screen.height;
-        var b=width / height;
+        var ratio=width / height;
         Debug.Log(width + "::::" + height + "::");
-        Debug.Log("屏幕分辨率:::" + b);
-        if ((b > 0.46 && b < 0.50) || (b > 0.50 && b < 0.56))
+        Debug.Log("屏幕分辨率:::" + ratio);
+        if ((ratio > 0.46 && ratio < 0.50) || (ratio > 0.50 && ratio < 0.56))
         {
             _screenType = 1;
         }
-        else if (b > 0.56)
+        else if (ratio > 0.56)
         {
             _screenType = 0;
         }
-        else if (b == 0.5)
+        else if (ratio == 0.5)
         {
             _screenType = 2;
         }
@@ -201,19 +201,19 @@ public class PersonYinDao : MonoBehaviour
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 break;
             case 0:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 SetCenter(_screenType, 1);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 panel.m_seedStore.active = true;
                 break;
             case 1:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 SetCenter(_screenType, 2);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 seedstore.ChooseTree(null, 0, 0);
                 break;
             case 2:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 panel.PlayKettlt();
                 if (!DataManager.getTree)
                 {
@@ -231,7 +231,7 @@ public class PersonYinDao : MonoBehaviour
                 }
                 break;
             case 3:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 Debug.Log("果树" +seedstore.isHavaTree.ToString());
                 if (seedstore.isHavaTree)
                 {
@@ -252,21 +252,21 @@ public class PersonYinDao : MonoBehaviour
                 growthtree.m_growthSlider.gameObject.SetActive(false);
                 break;
             case 4:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 SetCenter(_screenType, 5);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 panel.m_wareHouse.SetActive(true);
                 warehouse.ShowTotalSell();
                 break;
             case 5:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 SetCenter(_screenType, 6);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 warehouse.SellGuoZi(null, 0);
                 panel.m_wareHouse.SetActive(false);
                 break;
             case 6:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 SetCenter(_screenType, 7);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 70);
                 warehouse.m_SellSingle_Window[0].active = false;
@@ -276,14 +276,14 @@ public class PersonYinDao : MonoBehaviour
                 closeTree();
                 break;
             case 7:
-                transform.localPosition = vector3[0];
+                transform.localPosition = pagePositions[0];
                 SetCenter(_screenType, 8);
                 gameObject.GetComponent<UnityEngine.UI.Image>().material.SetFloat("_Slider", 75);
                 panel.m_NewPersonMoney.active = true;
                 break;
             case 8:
                 panel.m_NewPersonMoney.active = false;
-                transform.localPosition = vector3[1];
+                transform.localPosition = pagePositions[1];
                 DataManager.IsOverYinDao = true;
                 closeTree();
                 break;

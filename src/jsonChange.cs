@@ -239,13 +239,13 @@ public class jsonChange : MonoBehaviour
     }
 
     //分割方法
-    public void SplitString(string sss, out int min, out int max)
+    public void SplitString(string range, out int min, out int max)
     {
-        string[] str = sss.Split(',');
-        string[] to = str[0].Split('[');
-        string[] contion = str[1].Split(']');
-        min = int.Parse(to[1]);
-        max = int.Parse(contion[0]);
+        string[] str = range.Split(',');
+        string[] minPart = str[0].Split('[');
+        string[] maxPart = str[1].Split(']');
+        min = int.Parse(minPart[1]);
+        max = int.Parse(maxPart[0]);
     }
 
     public void Update()
